@@ -1,0 +1,45 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class CreditsCamera : MonoBehaviour {
+	
+	
+	public Ease myEase;
+	public float duration;
+	public float delay;
+	public Vector3 rotationAmount;
+	public Vector3 positionAmount;
+	
+	Vector3 startRotation;
+	Vector3 startPosition;
+	
+	Vector3 origScale;
+	
+	Transform trans;
+	
+	Tween tween;
+	
+	/// <summary>
+	/// Later calls to InitCreditsCamera rely on this captured start pose.
+	/// </summary>
+	void Start () {
+		
+		trans = transform;
+		
+		startRotation = trans.localEulerAngles;
+		startPosition = trans.position;
+		origScale = trans.localScale;
+	}
+	
+	public void InitCreditsCamera()
+	{
+		Debug.Log("InitLevelSelectionCamera");
+		
+		// The reset makes repeated calls start from one offset instead of stacking offsets.
+		trans.position = startPosition;	
+		trans.Translate(positionAmount, Space.World);	
+		
+		trans.DOMove(startPosition, duration).SetDelay(delay);
+				
+	}
+}

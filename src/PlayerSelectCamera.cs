@@ -1,0 +1,36 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class PlayerSelectCamera : MonoBehaviour
+{
+    public Ease myEase;
+    public float duration;
+    public float delay;
+
+    public Vector3 rotationAmount,positionAmount;
+    
+    private Vector3 startRotation, startPosition, origScale;
+    private Transform trans;
+
+    Tween tween;
+    
+    void Start()
+    {
+        trans = transform;
+        startRotation = trans.localEulerAngles;
+        startPosition = trans.position;
+        origScale = trans.localScale;
+    }
+
+    /// <summary>
+    /// Snaps to the offset rotation, then after delay eases back to the rest rotation over
+    /// duration.
+    /// </summary>
+    public void InitPlayerSelectionCamera()
+    {
+        trans.localEulerAngles = startRotation + rotationAmount;
+        // The true argument is DOTween's snapping option, which rounds the tweened values to
+        // integers.
+        trans.DOLocalRotate(startRotation, duration, true).SetDelay(delay);
+    }
+}

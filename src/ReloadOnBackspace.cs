@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ReloadOnBackspace : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}
