@@ -420,7 +420,7 @@ public class SoundManager : MonoBehaviour{
 		SoundEvent (e, v, name);
 	}
 	
-	public void BeatPlay (string e, float offset){
+	public void BeatPlay (string e, float offset = 0f){
 		PlayClip (GetClip(e), offset);
 	}
 	

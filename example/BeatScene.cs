@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class BeatScene
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class SkateScene
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class VoxelScene
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class WavesScene
+{
+    public static void Register()
+    {
+    }
+}

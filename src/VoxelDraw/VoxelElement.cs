@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VoxelDraw {
+[System.Serializable]
+public class VoxelElement {
+
+	public Voxel voxel;
+
+}
+
+}

@@ -1,0 +1,299 @@
+// Stand-in for the Unity engine's physics, kept plain: Rigidbody velocity and gravity integrated at
+// the fixed step, colliders as world-aligned boxes, trigger and collision messages on overlap,
+// push-out from static solid colliders, and raycasts against the boxes. No spin, no friction.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public float mass = 1f, drag, angularDrag = 0.05f;
+        public bool useGravity = true, isKinematic, freezeRotation;
+        public RigidbodyConstraints constraints;
+        public RigidbodyInterpolation interpolation;
+        [NonSerialized] internal bool sleeping;
+
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            sleeping = false;
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
+        }
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
+        public void AddTorque(Vector3 torque) { }
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void Sleep() { sleeping = true; velocity = Vector3.zero; }
+        public void WakeUp() { sleeping = false; }
+        public bool IsSleeping() { return sleeping; }
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public float bounciness, dynamicFriction, staticFriction;
+    }
+
+    public class Collider : Component
+    {
+        private bool isEnabled = true;
+        public bool isTrigger;
+        public PhysicMaterial material, sharedMaterial;
+        public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+        public Rigidbody attachedRigidbody
+        {
+            get { for (Transform t = transform; t != null; t = t.parent) { var r = t.gameObject.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
+        }
+        public virtual Bounds LocalBounds() { return new Bounds(Vector3.zero, Vector3.one); }
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds local = LocalBounds();
+                Matrix4x4 m = transform.localToWorldMatrix;
+                var b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
+                for (int i = 0; i < 8; i++)
+                {
+                    Vector3 e = local.extents;
+                    b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+                }
+                return b;
+            }
+        }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.RayBox(this, ray, distance, out hitInfo); }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        public override Bounds LocalBounds() { return new Bounds(center, size); }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds LocalBounds() { return new Bounds(center, Vector3.one * radius * 2); }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public bool convex, smoothSphereCollisions;
+        public override Bounds LocalBounds() { return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero); }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point, normal;
+        public Collider thisCollider, otherCollider;
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point, normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        public const int DefaultRaycastLayers = -5;
+        private const float Contact = 0.01f;
+        private static Dictionary<long, bool> touching = new Dictionary<long, bool>();
+        private static readonly Dictionary<long, KeyValuePair<Collider, Collider>> pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+
+        private static List<Collider> Colliders()
+        {
+            return Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+        }
+
+        internal static void Step(float dt)
+        {
+            var colliders = Colliders();
+            var solids = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            foreach (var body in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+            {
+                if (body.destroyed || body.isKinematic || body.sleeping) continue;
+                if (body.useGravity) body.velocity += gravity * dt;
+                if (body.drag > 0) body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
+                Vector3 v = body.velocity;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+                body.velocity = v;
+                body.transform.position += v * dt;
+                foreach (Collider own in body.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.enabled))
+                    foreach (Collider solid in solids) PushOut(body, own, solid);
+            }
+            Contacts(colliders);
+        }
+
+        private static void PushOut(Rigidbody body, Collider own, Collider solid)
+        {
+            Bounds a = own.bounds, b = solid.bounds;
+            if (!a.Intersects(b)) return;
+            float[] depth = new float[6];
+            depth[0] = b.max.x - a.min.x; depth[1] = a.max.x - b.min.x;
+            depth[2] = b.max.y - a.min.y; depth[3] = a.max.y - b.min.y;
+            depth[4] = b.max.z - a.min.z; depth[5] = a.max.z - b.min.z;
+            int best = 0;
+            for (int i = 1; i < 6; i++) if (depth[i] < depth[best]) best = i;
+            if (depth[best] <= 0) return;
+            Vector3 push = Vector3.zero, vel = body.velocity;
+            float sign = best % 2 == 0 ? 1 : -1;
+            push[best / 2] = sign * depth[best];
+            if (vel[best / 2] * sign < 0)
+            {
+                float bounce = own.material != null ? own.material.bounciness : 0f;
+                vel[best / 2] = -vel[best / 2] * bounce;
+            }
+            body.velocity = vel;
+            body.transform.position += push;
+        }
+
+        private static void Contacts(List<Collider> colliders)
+        {
+            var now = new Dictionary<long, bool>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    Bounds ba = a.bounds;
+                    if (!trigger) ba.Expand(Contact * 2);
+                    if (!ba.Intersects(b.bounds)) continue;
+                    long key = Key(a, b);
+                    now[key] = trigger;
+                    pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
+                }
+            foreach (var pair in now)
+            {
+                var p = pairs[pair.Key];
+                Dispatch(p.Key, p.Value, pair.Value, touching.ContainsKey(pair.Key) ? "Stay" : "Enter");
+            }
+            foreach (var pair in touching.Where(t => !now.ContainsKey(t.Key)).ToList())
+            {
+                var p = pairs[pair.Key];
+                if (p.Key != null && p.Value != null) Dispatch(p.Key, p.Value, pair.Value, "Exit");
+                pairs.Remove(pair.Key);
+            }
+            touching = now;
+        }
+
+        private static long Key(Collider a, Collider b) { return ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID(); }
+
+        private static void Dispatch(Collider a, Collider b, bool trigger, string phase)
+        {
+            if (trigger)
+            {
+                Tell(a, "OnTrigger" + phase, b);
+                Tell(b, "OnTrigger" + phase, a);
+            }
+            else
+            {
+                Tell(a, "OnCollision" + phase, Between(a, b));
+                Tell(b, "OnCollision" + phase, Between(b, a));
+            }
+        }
+        private static Collision Between(Collider self, Collider other)
+        {
+            Vector3 point = other.bounds.ClosestPoint(self.bounds.center);
+            Vector3 normal = (self.bounds.center - point).normalized;
+            Vector3 vs = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector3.zero;
+            Vector3 vo = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero;
+            return new Collision { collider = other, relativeVelocity = vo - vs, contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } } };
+        }
+        private static void Tell(Collider self, string message, object arg)
+        {
+            if (self.destroyed || !self.gameObject.activeInHierarchy) return;
+            var targets = new List<GameObject> { self.gameObject };
+            Rigidbody body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            foreach (GameObject go in targets)
+                foreach (Component c in go.components.ToList())
+                    if (c is MonoBehaviour m && m.enabled && !c.destroyed) Host.Call(c, message, arg, true);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            var ray = new Ray(origin, direction);
+            bool found = false;
+            foreach (Collider c in Colliders())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                RaycastHit h;
+                if (RayBox(c, ray, distance, out h) && (!found || h.distance < hitInfo.distance)) { hitInfo = h; found = true; }
+            }
+            return found;
+        }
+
+        internal static bool RayBox(Collider c, Ray ray, float distance, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            Bounds b = c.bounds;
+            float tMin = 0f, tMax = distance;
+            int axis = -1;
+            float side = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i];
+                if (Mathf.Abs(d) < 1e-8f)
+                {
+                    if (o < b.min[i] || o > b.max[i]) return false;
+                    continue;
+                }
+                float t1 = (b.min[i] - o) / d, t2 = (b.max[i] - o) / d;
+                float s = -1;
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; s = 1; }
+                if (t1 > tMin) { tMin = t1; axis = i; side = s; }
+                if (t2 < tMax) tMax = t2;
+                if (tMin > tMax) return false;
+            }
+            Vector3 normal = Vector3.zero;
+            if (axis >= 0) normal[axis] = side;
+            else normal = -ray.direction;
+            hit = new RaycastHit { point = ray.GetPoint(tMin), normal = normal, distance = tMin, collider = c };
+            return true;
+        }
+    }
+}
