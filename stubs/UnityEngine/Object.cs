@@ -293,8 +293,19 @@ namespace UnityEngine
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        private Quaternion rotationValue = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
+
+        public Quaternion localRotation
+        {
+            get { return rotationValue; }
+            set
+            {
+                // Unity normalizes what it is given, and takes an all-zero quaternion as no rotation.
+                float m = Mathf.Sqrt(value.x * value.x + value.y * value.y + value.z * value.z + value.w * value.w);
+                rotationValue = m < 1e-6f ? Quaternion.identity : new Quaternion(value.x / m, value.y / m, value.z / m, value.w / m);
+            }
+        }
 
         public Transform parent
         {
