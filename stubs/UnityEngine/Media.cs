@@ -198,14 +198,7 @@ namespace UnityEngine
             {
                 MeshFilter f = GetComponent<MeshFilter>();
                 Bounds local = f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
-                Matrix4x4 m = transform.localToWorldMatrix;
-                var b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 e = local.extents;
-                    b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-                }
-                return b;
+                return Collider.WorldBounds(transform, local);
             }
         }
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }

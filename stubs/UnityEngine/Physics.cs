@@ -64,18 +64,21 @@ namespace UnityEngine
         {
             get
             {
-                Bounds local = LocalBounds();
-                Matrix4x4 m = transform.localToWorldMatrix;
-                var b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 e = local.extents;
-                    b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-                }
-                return b;
+                return WorldBounds(transform, LocalBounds());
             }
         }
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.RayBox(this, ray, distance, out hitInfo); }
+
+        /// <summary>The world box around a local box carried by the transform.</summary>
+        internal static Bounds WorldBounds(Transform transform, Bounds local)
+        {
+            Matrix4x4 m = transform.localToWorldMatrix;
+            var b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
+            Vector3 e = local.extents;
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+            return b;
+        }
     }
 
     public class BoxCollider : Collider
