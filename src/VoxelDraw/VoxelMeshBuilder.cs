@@ -39,11 +39,10 @@ public class VoxelMeshBuilder {
 	/// </summary>
 	public void BuildMesh(Mesh mesh, VoxelData data, float voxelSize, Vector3 offset, bool optimized, Texture2D texture) {
 		List<Color32> colors = new List<Color32>();
-		Dictionary<int, int> colorIndex = new Dictionary<int, int>();
+		Dictionary<Color32, int> colorIndex = new Dictionary<Color32, int>();
 		foreach (KeyValuePair<IntVector3, VoxelElement> element in data) {
-			int key = ColorKey(element.Value.voxel.color);
-			if (!colorIndex.ContainsKey(key)) {
-				colorIndex[key] = colors.Count;
+			if (!colorIndex.ContainsKey(element.Value.voxel.color)) {
+				colorIndex[element.Value.voxel.color] = colors.Count;
 				colors.Add(element.Value.voxel.color);
 			}
 		}
@@ -60,7 +59,7 @@ public class VoxelMeshBuilder {
 		foreach (KeyValuePair<IntVector3, VoxelElement> element in data) {
 			IntVector3 pos = element.Key;
 			Color32 color = element.Value.voxel.color;
-			int index = colorIndex[ColorKey(color)];
+			int index = colorIndex[color];
 			Vector2 uv = new Vector2((index % side + 0.5f) / side, (index / side + 0.5f) / side);
 			for (int face = 0; face < 6; face++) {
 				IntVector3 dir = faceDirs[face];
@@ -75,10 +74,6 @@ public class VoxelMeshBuilder {
 			}
 		}
 		builder.BuildMesh(mesh);
-	}
-
-	static int ColorKey(Color32 color) {
-		return (color.r << 24) | (color.g << 16) | (color.b << 8) | color.a;
 	}
 
 }
