@@ -162,6 +162,10 @@ public class _g_EntityBoss : MonoBehaviour, iEntity {
 		weaknesses ++;
 	}
 	
+	void OnDestroy () {
+		if (sequencer != null) sequencer.RemoveFromStepUpdate(this);
+	}
+	
 	public void OnTriggerEnter (Collider col){
 		
 		// A resting object tagged sheep takes this velocity and a new random step. It must carry

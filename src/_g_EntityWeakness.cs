@@ -84,6 +84,10 @@ public class _g_EntityWeakness : MonoBehaviour,iEntity {
 		
 	}
 	
+	void OnDestroy () {
+		if (sequencer != null) sequencer.RemoveFromStepUpdate(this);
+	}
+	
 	private void checkForHealth (){
 		if (health <= 0) {
 			kill = true;
