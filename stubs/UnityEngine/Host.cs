@@ -200,7 +200,7 @@ namespace UnityEngine
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
             Call(c, "Awake");
-            if (!c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, "OnEnable");
+            if (!c.destroyed && c.owner.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, "OnEnable");
         }
         internal static void ActivationChanged(Transform root, List<GameObject> before)
         {
@@ -210,7 +210,7 @@ namespace UnityEngine
                 if (was == now) continue;
                 foreach (Component c in g.components.ToList())
                 {
-                    if (now && !c.awoken) Awaken(c);
+                    if (now && !c.awoken) { if (g.activeInHierarchy) Awaken(c); }
                     else if (c.awoken && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, now ? "OnEnable" : "OnDisable");
                 }
             }
@@ -268,7 +268,7 @@ namespace UnityEngine
             foreach (var pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
             foreach (GameObject g in clone.transform.AllInHierarchy().ToList())
-                if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Awaken(c);
+                foreach (Component c in g.components.ToList()) if (g.activeInHierarchy) Awaken(c);
             return original is Component ? map[original] : clone;
         }
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
