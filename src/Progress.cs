@@ -23,6 +23,10 @@ public class Progress : MonoBehaviour {
 
 	private static Progress _instance;
 
+	void Awake () {
+		DontDestroyOnLoad(gameObject);
+	}
+
 	public static Progress Instance {
 		get {
 			if (_instance == null) {
