@@ -220,8 +220,11 @@ public static class WavesScene
             Box(go, new Vector3(0.8f, 1, 0.8f), Vector3.zero);
             go.AddComponent<JumpPlayers>();
             Make("KEY", go.transform, 0, 1.2f, 0).AddComponent<TextMesh>();
-            GameObject sensor = Make("SENSOR", Make("SENSORS", go.transform).transform, -3.5f, 0, 0);
-            Box(sensor, new Vector3(3, 1, 0.6f), Vector3.zero).isTrigger = true;
+            // The sensors' root points its y axis at the coming cars; AutoPilotSensor stretches it.
+            GameObject sensors = Make("SENSORS", go.transform);
+            sensors.transform.localRotation = Quaternion.Euler(0, 0, 90);
+            GameObject sensor = Make("SENSOR", sensors.transform, 0, 3.5f, 0);
+            Box(sensor, new Vector3(1, 3, 0.6f), Vector3.zero).isTrigger = true;
             sensor.AddComponent<AutoPilotSensor>();
             return go;
         });
