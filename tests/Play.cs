@@ -14,7 +14,7 @@ public static class Play
     /// <summary>Clears the engine and the saved prefs, registers the example's scenes and loads the named one.</summary>
     public static void Fresh(string scene = null)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-prefs");
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId);
         Environment.SetEnvironmentVariable("GAME_PREFS_DIR", dir);
         PlayerPrefs.Reload();
         PlayerPrefs.DeleteAll();

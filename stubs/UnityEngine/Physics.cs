@@ -186,16 +186,18 @@ namespace UnityEngine
         private static void Contacts(List<Collider> colliders)
         {
             var now = new Dictionary<long, bool>();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
+            var boxes = colliders.Select(c => c.bounds).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    Bounds ba = a.bounds;
+                    Bounds ba = boxes[i];
                     if (!trigger) ba.Expand(Contact * 2);
-                    if (!ba.Intersects(b.bounds)) continue;
+                    if (!ba.Intersects(boxes[j])) continue;
                     long key = Key(a, b);
                     now[key] = trigger;
                     pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
