@@ -7,8 +7,6 @@ public class MakeMeSleepy : MonoBehaviour
         if (rigidbody.velocity.magnitude < 1)
         {
             Destroy(rigidbody);
-            if (collider)
-                Destroy(collider);
             gameObject.isStatic = true;
             Destroy(this);
         }

@@ -84,7 +84,6 @@ public class PlayerHandler : MonoBehaviour
             timers.Add(timer.GetComponent<Timer>());
         else
             timers.Add(null);
-        currentPlayers++;
     }
 
     public void AddPlayer()

@@ -40,8 +40,13 @@ namespace UnityEngine
         {
             scenes.RemoveAll(s => s.Key == name);
             scenes.Add(new KeyValuePair<string, Action>(name, build));
-            sceneIndices[index >= 0 ? index : scenes.Count - 1] = name;
+            // Build indices stay unique: a scene without one takes the lowest free index, and one
+            // given explicitly moves the scene that held it to a free one.
+            string held;
+            if (index >= 0 && sceneIndices.TryGetValue(index, out held) && held != name) sceneIndices[FreeIndex()] = held;
+            sceneIndices[index >= 0 ? index : FreeIndex()] = name;
         }
+        private static int FreeIndex() { int i = 0; while (sceneIndices.ContainsKey(i)) i++; return i; }
         /// <summary>Builds a prefab: objects made in build are assets, outside the scene, until instantiated.</summary>
         public static GameObject Prefab(Func<GameObject> build)
         {
@@ -263,10 +268,10 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, null, map);
             clone.name = source.name + "(Clone)";
-            if (position.HasValue) clone.transform.localPosition = position.Value;
-            if (rotation.HasValue) clone.transform.localRotation = rotation.Value;
             foreach (var pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
+            if (position.HasValue) clone.transform.localPosition = position.Value;
+            if (rotation.HasValue) clone.transform.localRotation = rotation.Value;
             foreach (GameObject g in clone.transform.AllInHierarchy().ToList())
                 if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Awaken(c);
             return original is Component ? map[original] : clone;

@@ -130,6 +130,10 @@ namespace UnityEngine
         private const float Contact = 0.01f;
         private static Dictionary<long, bool> touching = new Dictionary<long, bool>();
         private static readonly Dictionary<long, KeyValuePair<Collider, Collider>> pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+        private static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        /// <summary>The project's layer collision matrix: colliders on these two layers neither touch nor push.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
 
         private static List<Collider> Colliders()
         {
@@ -152,7 +156,7 @@ namespace UnityEngine
                 body.velocity = v;
                 body.transform.position += v * dt;
                 foreach (Collider own in body.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.enabled))
-                    foreach (Collider solid in solids) PushOut(body, own, solid);
+                    foreach (Collider solid in solids) if (!ignoredLayers[own.gameObject.layer, solid.gameObject.layer]) PushOut(body, own, solid);
             }
             Contacts(colliders);
         }
@@ -183,16 +187,20 @@ namespace UnityEngine
         private static void Contacts(List<Collider> colliders)
         {
             var now = new Dictionary<long, bool>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            int n = colliders.Count;
+            var bodies = new Rigidbody[n];
+            var boxes = new Bounds[n];
+            for (int i = 0; i < n; i++) { bodies[i] = colliders[i].attachedRigidbody; boxes[i] = colliders[i].bounds; }
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if ((ra == null && rb == null) || (ra != null && ra == rb) || ignoredLayers[a.gameObject.layer, b.gameObject.layer]) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    Bounds ba = a.bounds;
+                    Bounds ba = boxes[i];
                     if (!trigger) ba.Expand(Contact * 2);
-                    if (!ba.Intersects(b.bounds)) continue;
+                    if (!ba.Intersects(boxes[j])) continue;
                     long key = Key(a, b);
                     now[key] = trigger;
                     pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
@@ -289,9 +297,10 @@ namespace UnityEngine
                 if (t2 < tMax) tMax = t2;
                 if (tMin > tMax) return false;
             }
+            // As in Unity, a ray that starts inside a collider does not detect it.
+            if (axis < 0) return false;
             Vector3 normal = Vector3.zero;
-            if (axis >= 0) normal[axis] = side;
-            else normal = -ray.direction;
+            normal[axis] = side;
             hit = new RaycastHit { point = ray.GetPoint(tMin), normal = normal, distance = tMin, collider = c };
             return true;
         }
