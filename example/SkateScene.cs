@@ -117,9 +117,9 @@ public static class SkateScene
         Box("ceiling", level, new Vector3(85, 8.5f, 0), new Vector3(22, 1, 6), CeilingLayer, "Untagged", false);
 
         var safety = Make("safetyRoot", level, Vector3.zero);
-        Box("safetyWall", safety.transform, new Vector3(1.2f, 3, 0), new Vector3(0.4f, 6, 6), WallLayer, "Untagged", false);
+        Box("safetyWall", safety.transform, new Vector3(2.2f, 3, 0), new Vector3(0.4f, 6, 6), WallLayer, "Untagged", false);
 
-        Box("checkpoint1", level, new Vector3(2.5f, 3, 0), new Vector3(1, 6, 6), 0, "checkpoint").AddComponent<Checkpoint>().checkpoint = 1;
+        Box("checkpoint1", level, new Vector3(1.1f, 3, 0), new Vector3(1, 6, 6), 0, "checkpoint").AddComponent<Checkpoint>().checkpoint = 1;
         Box("collectable", level, new Vector3(6, 2.6f, 0), new Vector3(0.8f, 0.8f, 0.8f), 0, "collectable").AddComponent<Collectable>();
         Box("spikes", level, new Vector3(12, 0.3f, 0), new Vector3(1, 0.6f, 6), 0, "kill");
         Box("stuntOnly", level, new Vector3(18.5f, 2.5f, 0), new Vector3(1, 5, 6), 0, "stuntOnly");

@@ -121,7 +121,7 @@ public class SkateTests
     public void KillThrowsSleepyDebrisExplodesAndRespawnsAtCheckpointCollectablesCount()
     {
         Runner rider = Level(1, countdown: true);
-        Put(rider, 2.5f, 0.7f);
+        Put(rider, 1.1f, 0.7f);
         Steps(2);
         Put(rider, 6, 2.6f);
         Steps(2);
@@ -138,7 +138,7 @@ public class SkateTests
         Assert.True(rider.isDead);
         Steps(10);
         Assert.False(rider.isDead);
-        Assert.Equal(2.5f, rider.transform.position.x);
+        Assert.Equal(1.1f, rider.transform.position.x);
         Assert.InRange(rider.transform.position.y, 7, 8);
         Play.Seconds(5);
         Assert.Empty(Object.FindObjectsOfType<MakeMeSleepy>());
