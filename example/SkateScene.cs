@@ -11,13 +11,13 @@ public static class SkateScene
 {
     public const int GroundLayer = 9, CeilingLayer = 15, SensorLayer = 12, WallLayer = 13;
     public static readonly KeyCode[] ActionKeys = { KeyCode.Q, KeyCode.P, KeyCode.Z, KeyCode.N };
-    private static GameObject exploNew, speedUpNotice, barrel;
+    private static GameObject speedUpNotice, barrel;
 
     public static void Register()
     {
         // The project's layer collision matrix: the riders' wall sensors only meet walls.
         for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(SensorLayer, layer, layer != WallLayer);
-        exploNew = Host.Prefab(() =>
+        GameObject exploNew = Host.Prefab(() =>
         {
             var go = new GameObject("ExploNew");
             var ps = go.AddComponent<ParticleSystem>();
