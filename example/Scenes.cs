@@ -17,7 +17,7 @@ public static class Scenes
         switch (program)
         {
             case "waves": return "waves";
-            case "skate": return "level1";
+            case "skate": return "menu";
             case "beat": return "beat";
             case "voxel": return "voxel";
             default: return null;

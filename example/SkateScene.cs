@@ -4,5 +4,6 @@ public static class SkateScene
 {
     public static void Register()
     {
+        SkateMenu.Register();
     }
 }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on PROGRESS in the scene "Progress". Its statics outlast level loads: the wave game's
-/// restart flag and player count, and the skate menu's roots, player counts and levels.
+/// Sits on PROGRESS. Its statics outlast level loads: the wave game's restart flag and player
+/// count, and the skate menu's roots, player counts and levels.
 /// </summary>
 public class Progress : MonoBehaviour {
 
@@ -33,8 +33,8 @@ public class Progress : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Removes the loaded level, loads the scene with index level additively and makes its root
-	/// "Level" the new MAIN. The old root is switched off first, so Find only sees the new one.
+	/// Removes the loaded level and loads the scene with index level additively. Unity adds it at
+	/// the end of the frame, so MAIN stays null until Update finds its root "Level".
 	/// </summary>
 	public static void LoadMyLevel (int level) {
 		if (MAIN != null)
@@ -42,16 +42,28 @@ public class Progress : MonoBehaviour {
 			MAIN.SetActive(false);
 			Destroy(MAIN);
 		}
+		MAIN = null;
 		LEVEL = level;
 		Application.LoadLevelAdditive(level);
-		MAIN = GameObject.Find("Level");
 	}
 
 	/// <summary>
-	/// True when the level after LEVEL exists and is unlocked.
+	/// Once the level is in, its root becomes MAIN and the GUI hears LevelLoaded.
+	/// </summary>
+	void Update () {
+		if (MAIN == null && LEVEL != 0)
+		{
+			MAIN = GameObject.Find("Level");
+			if (MAIN != null) GUI.SendMessage("LevelLoaded");
+		}
+	}
+
+	/// <summary>
+	/// True when the level after the selected one exists and is unlocked. SELECTEDLEVEL still
+	/// names the played level while the results (LEVEL 666) show.
 	/// </summary>
 	public bool CheckForNextLevel () {
-		return LEVEL < MAXLEVEL && LEVEL < UNLOCKED;
+		return SELECTEDLEVEL < MAXLEVEL && SELECTEDLEVEL < UNLOCKED;
 	}
 
 	public void Reload () {

@@ -22,6 +22,8 @@ public class TweenResult : MonoBehaviour {
 	}
 	
 	private void Start () {
+		resultUnlock = GameObject.Find("RESULTUNLOCK");
+		resultUnlock.SetActive(false);
 		GameObject.Find("MENUBUTTON").BroadcastMessage("SetButton",false);
 		
 		// From(true) makes distance relative: the panel starts 3 units lower and rises to where it
@@ -32,6 +34,7 @@ public class TweenResult : MonoBehaviour {
 		tween = transform.DOMoveY (0, 0).OnComplete(HideAfter).SetDelay(4f);
 		
 		BroadcastMessage("Init");
+		BroadcastMessage("WinningTime");
 	}
 	
 	public void HideAfter() {

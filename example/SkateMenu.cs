@@ -1,0 +1,143 @@
+using UnityEngine;
+
+/// <summary>
+/// The skate game's menu scene and its results level (666). The menu's buttons send their
+/// messages (EndIntro, SetPlayers, FirstLevelLoad, ToggleMenuScene...) to GUICamera or to their
+/// menu scene when clicked; the script that clicks them is not among src/.
+/// </summary>
+public static class SkateMenu
+{
+    public static void Register()
+    {
+        Host.RegisterScene("menu", Menu);
+        Host.RegisterScene("results", Results, 666);
+        Host.RegisterScene("level1", () => new GameObject("Level"), 1); // TEMP until skate lands
+    }
+
+    static GameObject Obj(string name, GameObject parent, Vector3 at)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.parent = parent.transform;
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    /// <summary>A GUI element: drawn only while SetRenderers says so.</summary>
+    static GameObject Element(string name, GameObject parent, Vector3 at)
+    {
+        GameObject go = Obj(name, parent, at);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<SetSpriteRenderers>();
+        return go;
+    }
+
+    static GameObject Group(string group, string name, GameObject parent)
+    {
+        GameObject go = Obj(name, parent, Vector3.zero);
+        go.AddComponent<GuiGroup>().group = group;
+        return go;
+    }
+
+    static GameObject SceneCamera(string name, GameObject parent)
+    {
+        GameObject cam = Obj(name, parent, new Vector3(0, 0, -10));
+        cam.AddComponent<Camera>().enabled = false;
+        return cam;
+    }
+
+    static void Menu()
+    {
+        var progress = new GameObject("PROGRESS");
+        progress.AddComponent<Progress>();
+        progress.AddComponent<SoundManager>();
+        progress.AddComponent<MaterialProvider>().avatars.Add(Host.Prefab(() => new GameObject("dude", typeof(SpriteRenderer))));
+
+        var light = new GameObject("DirectionalLight").AddComponent<Light>();
+        light.shadows = Progress.shadowsEnabled ? LightShadows.Hard : LightShadows.None;
+
+        // The menu scenes are made before GUICamera, so their Start has found their cameras when
+        // MenuSceneManager.Start broadcasts SetScene.
+        var menuScene = new GameObject("MenuScene");
+        Obj("MenuSceneIntro", menuScene, Vector3.zero).AddComponent<CameraFadeOnStart>();
+
+        GameObject selection = Obj("MenuScenePlayerSelection", menuScene, Vector3.zero);
+        selection.AddComponent<MenuScenePlayerSelection>();
+        PlayerSelectCamera selectCam = SceneCamera("PlayerSelectCam", selection).AddComponent<PlayerSelectCamera>();
+        selectCam.duration = 0.5f;
+        selectCam.rotationAmount = new Vector3(0, 30, 0);
+        GameObject icons = Group("playerSelection", "playerIcons", selection);
+        icons.AddComponent<PlayerIcons>();
+        icons.AddComponent<AnchorCamera>();
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject icon = Element("player" + i, icons, new Vector3(i * 2 - 5, 0, 0));
+            GameObject dude = Obj("dude", icon, Vector3.zero);
+            Obj("placeholder", dude, Vector3.zero);
+            dude.AddComponent<RandomAvatarViz>();
+        }
+
+        CreditsCamera creditsCam = SceneCamera("CreditsCam", Obj("MenuSceneCredits", menuScene, Vector3.zero)).AddComponent<CreditsCamera>();
+        creditsCam.duration = 0.5f;
+        creditsCam.positionAmount = new Vector3(0, 5, 0);
+        SceneCamera("LevelSelectCam", Obj("MenuSceneLevelSelection", menuScene, Vector3.zero));
+
+        // GUICamera and its elements stand far above the levels, clear of their colliders.
+        var gui = new GameObject("GUICamera");
+        gui.transform.position = new Vector3(0, 500, -10);
+        Camera guiCam = gui.AddComponent<Camera>();
+        guiCam.orthographic = true;
+        Obj("transition", gui, new Vector3(0, 200, 10)).AddComponent<SpriteRenderer>();
+        menuScene.transform.parent = gui.transform;
+        menuScene.transform.localPosition = new Vector3(0, 0, 10);
+        Element("gameHud", Group("game", "gameGui", gui), new Vector3(0, 4, 10));
+        GameObject results = Group("gameResult", "resultButtons", gui);
+        Element("RESULTMENU", results, new Vector3(-2, -3, 10));
+        Element("RETRY", results, new Vector3(0, -3, 10));
+        GameObject next = Element("NEXTLEVEL", results, new Vector3(2, -3, 10));
+        next.AddComponent<ShowHideButton>();
+        next.AddComponent<DeactivateOnLastLevel>();
+        gui.AddComponent<MenuSceneManager>();
+        gui.AddComponent<TransitionManager>();
+        gui.AddComponent<ReloadLevel>();
+
+        GameObject menuButton = Element("MENUBUTTON", null, new Vector3(6, 504, 0));
+        menuButton.AddComponent<ShowHideButton>();
+
+        var shadows = new GameObject("SHADOWSBUTTON");
+        shadows.transform.position = new Vector3(6, 496, 0);
+        GameObject toggle = Obj("TOGGLE", shadows, Vector3.zero);
+        toggle.layer = 20;
+        toggle.AddComponent<BoxCollider>();
+        toggle.AddComponent<SpriteRenderer>();
+        shadows.AddComponent<ShadowButton>();
+    }
+
+    /// <summary>Level 666: the team elevators, the result panel and the unlocked dude.</summary>
+    static void Results()
+    {
+        var level = new GameObject("Level");
+        for (int team = 1; team <= 4; team++) Obj("elevatorTeam" + team, level, new Vector3(team * 4 - 10, 0, 0));
+
+        GameObject panel = Obj("result", level, new Vector3(0, 3, 0));
+        panel.AddComponent<TweenResult>();
+        GameObject winner = Obj("winner", panel, Vector3.zero);
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject number = Obj(i.ToString(), winner, Vector3.zero);
+            number.AddComponent<SpriteRenderer>();
+            number.AddComponent<TweenResultNumber>();
+        }
+        winner.AddComponent<SetWinnerType>();
+        GameObject time = Obj("winningTime", panel, new Vector3(0, -1, 0));
+        time.AddComponent<TextMesh>();
+        time.AddComponent<SetWinningTime>();
+        time.AddComponent<TweenResultTime>();
+
+        GameObject unlock = Obj("RESULTUNLOCK", level, new Vector3(0, 1, 0));
+        unlock.AddComponent<SpriteRenderer>();
+        unlock.AddComponent<NewDudeResultBounce>();
+        GameObject type = Obj("dudeType", unlock, new Vector3(0, -1, 0));
+        type.AddComponent<SpriteRenderer>();
+        type.AddComponent<NewDudeTypeResultBounce>();
+    }
+}

@@ -1,0 +1,203 @@
+using UnityEngine;
+using Xunit;
+
+public class SkateMenuTests
+{
+    static GameObject Gui { get { return GameObject.Find("GUICamera"); } }
+
+    static void Menu()
+    {
+        Progress.SELECTEDPLAYERS = Progress.STARTPLAYERS = Progress.SELECTEDLEVEL = 1;
+        Progress.LEVEL = 0;
+        Progress.MAXLEVEL = Progress.UNLOCKED = 1;
+        Progress.shadowsEnabled = true;
+        Play.Fresh("menu");
+    }
+
+    /// <summary>A button's message to GUICamera, then the frames of its transition.</summary>
+    static void Press(string handler, float seconds = 0.4f)
+    {
+        Gui.SendMessage(handler);
+        Play.Seconds(seconds);
+        Assert.False(Play.Logged("Error: "));
+    }
+
+    static GameObject InGame()
+    {
+        Menu();
+        Press("FirstLevelLoad");
+        return Progress.MAIN;
+    }
+
+    static bool Shown(string name) { return GameObject.Find(name).GetComponent<SpriteRenderer>().enabled; }
+
+    static Camera Cam(string name) { return GameObject.Find(name).GetComponent<Camera>(); }
+
+    [Fact]
+    public void EndIntroSlidesToThePlayerSelection()
+    {
+        Menu();
+        Transform overlay = Gui.transform.Find("transition");
+        Assert.NotNull(GameObject.Find("CameraFade"));
+        Gui.SendMessage("EndIntro");
+        Play.Seconds(0.15f);
+        Assert.InRange(overlay.localPosition.x, -149f, -1f);
+        Play.Seconds(0.2f);
+        Assert.Null(GameObject.Find("CameraFade"));
+        Assert.True(Cam("PlayerSelectCam").enabled);
+        Assert.InRange(Cam("PlayerSelectCam").transform.localEulerAngles.y, 1f, 30f);
+        Play.Seconds(0.6f);
+        Assert.Equal(0f, Cam("PlayerSelectCam").transform.localEulerAngles.y, 2);
+        Assert.Equal(150f, overlay.localPosition.x, 2);
+
+        GameObject.Find("MenuScenePlayerSelection").SendMessage("SetPlayers", "2");
+        Assert.Equal(2, Progress.SELECTEDPLAYERS);
+        Assert.True(Shown("player2"));
+        Assert.Null(GameObject.Find("player3"));
+    }
+
+    [Fact]
+    public void FirstLevelLoadShowsTheLevelWithTheSelectedPlayers()
+    {
+        Menu();
+        Progress.SELECTEDPLAYERS = 2;
+        Press("FirstLevelLoad");
+        Assert.Equal(2, Progress.STARTPLAYERS);
+        Assert.Equal(1, Progress.LEVEL);
+        Assert.True(Progress.MAIN == GameObject.Find("Level"));
+        Assert.False(Progress.MENU.activeSelf);
+        Assert.Equal(MenuSceneManager.MODES.GAME, MenuSceneManager.mode);
+        Assert.True(Shown("gameHud"));
+        Assert.True(Shown("MENUBUTTON"));
+        Assert.True(Play.Logged("LEVELLOADED"));
+    }
+
+    [Fact]
+    public void ToggleMenuSceneGoesToTheMenuAndBackAndTheSelectionReloads()
+    {
+        GameObject level = InGame();
+        Press("ToggleMenuScene");
+        Assert.True(Progress.MENU.activeSelf);
+        Assert.False(level.activeSelf);
+        Assert.Equal(MenuSceneManager.MODES.MENU, MenuSceneManager.mode);
+        Assert.True(Cam("PlayerSelectCam").enabled);
+        Assert.True(Shown("MENUBUTTON"));
+        Press("ToggleMenuScene");
+        Assert.False(Progress.MENU.activeSelf);
+        Assert.True(level.activeSelf);
+
+        Press("ToggleMenuScene");
+        GameObject.Find("MenuScenePlayerSelection").SendMessage("SetPlayers", "4");
+        Press("ReloadAfterPlayerSelection");
+        Assert.True(level == null);
+        Assert.True(Progress.MAIN == GameObject.Find("Level"));
+        Assert.False(Progress.MENU.activeSelf);
+        Assert.Equal(TransitionManager.GameState.game, TransitionManager.state);
+        Assert.Equal(4, Progress.STARTPLAYERS);
+    }
+
+    [Fact]
+    public void CreditsAndLevelSelectionLeaveThePlayerSelection()
+    {
+        Menu();
+        Press("EndIntro");
+        Press("ToCredits");
+        Assert.False(Cam("PlayerSelectCam").enabled);
+        Transform credits = GameObject.Find("CreditsCam").transform;
+        float rest = credits.position.y;
+        credits.SendMessage("InitCreditsCamera");
+        Assert.Equal(rest + 5, credits.position.y, 2);
+        Play.Seconds(0.6f);
+        Assert.Equal(rest, credits.position.y, 2);
+
+        Press("EndIntro");
+        Assert.True(Cam("PlayerSelectCam").enabled);
+        Press("ToLevelSelection");
+        Assert.False(Cam("PlayerSelectCam").enabled);
+    }
+
+    [Fact]
+    public void ResultsRiseThenShowTheUnlockAndHideTheNextLevelOnTheLast()
+    {
+        InGame();
+        PlayerHandler.WINNER = 2;
+        PlayerHandler.WINNINGTIME = 12;
+        Progress.LoadMyLevel(666);
+        Play.Seconds(0.1f);
+        GameObject panel = GameObject.Find("result");
+        Assert.True(Progress.MAIN == GameObject.Find("Level"));
+        Assert.True(panel.transform.position.y < 3);
+        Assert.Null(GameObject.Find("RESULTUNLOCK"));
+        Assert.False(Shown("MENUBUTTON"));
+        Assert.True(panel.transform.Find("winner/2").gameObject.activeSelf);
+        Assert.False(panel.transform.Find("winner/1").gameObject.activeSelf);
+        Assert.Equal("TIME: 12", Play.Text("winningTime"));
+        Play.Seconds(1f);
+        Assert.Equal(3f, panel.transform.position.y, 2);
+
+        Play.Seconds(3f);
+        Assert.True(panel == null);
+        Assert.True(Shown("RETRY"));
+        Assert.False(Shown("NEXTLEVEL"));
+        Transform unlock = GameObject.Find("RESULTUNLOCK").transform;
+        Assert.True(unlock.localScale.x > 1);
+        Play.Seconds(0.3f);
+        Assert.Equal(1f, unlock.localScale.x, 2);
+    }
+
+    [Fact]
+    public void ClickOnTheShadowToggleSwitchesTheLightsShadows()
+    {
+        Menu();
+        Light light = GameObject.Find("DirectionalLight").light;
+        Host.SetMouse(Gui.GetComponent<Camera>().WorldToScreenPoint(GameObject.Find("SHADOWSBUTTON/TOGGLE").transform.position));
+        for (int click = 0; click < 2; click++)
+        {
+            Assert.Equal(click == 0 ? LightShadows.Hard : LightShadows.None, light.shadows);
+            Host.PressMouse(0);
+            Host.Step(1f / 60f);
+            Host.ReleaseMouse(0);
+            Host.Step(1f / 60f);
+        }
+        Assert.Equal(LightShadows.Hard, light.shadows);
+        Assert.True(Progress.shadowsEnabled);
+    }
+
+    [Fact]
+    public void NextLevelNeedsOneThatExistsAndIsUnlocked()
+    {
+        Menu();
+        Progress.LEVEL = 666;
+        Progress.MAXLEVEL = Progress.UNLOCKED = 2;
+        Assert.True(Progress.Instance.CheckForNextLevel());
+        Progress.UNLOCKED = 1;
+        Assert.False(Progress.Instance.CheckForNextLevel());
+        Progress.SELECTEDLEVEL = Progress.UNLOCKED = 2;
+        Assert.False(Progress.Instance.CheckForNextLevel());
+    }
+
+    [Fact]
+    public void SetGroupShowsOnlyThatGroup()
+    {
+        Menu();
+        Gui.BroadcastMessage("SetGroup", "gameResult");
+        Assert.True(Shown("RETRY"));
+        Assert.False(Shown("gameHud"));
+        Assert.False(Shown("player1"));
+        Gui.BroadcastMessage("SetGroup", "game");
+        Assert.False(Shown("RETRY"));
+        Assert.True(Shown("gameHud"));
+    }
+
+    [Fact]
+    public void TheLevelBecomesMainOnlyOnceItIsIn()
+    {
+        Menu();
+        Progress.LoadMyLevel(1);
+        Assert.True(Progress.MAIN == null);
+        Host.Step(1f / 60f);
+        Assert.Null(Progress.MAIN);
+        Host.Step(1f / 60f);
+        Assert.Equal("Level", Progress.MAIN.name);
+    }
+}
