@@ -11,7 +11,6 @@ public static class SkateMenu
     {
         Host.RegisterScene("menu", Menu);
         Host.RegisterScene("results", Results, 666);
-        Host.RegisterScene("level1", () => new GameObject("Level"), 1); // TEMP until skate lands
     }
 
     static GameObject Obj(string name, GameObject parent, Vector3 at)
@@ -50,7 +49,10 @@ public static class SkateMenu
         var progress = new GameObject("PROGRESS");
         progress.AddComponent<Progress>();
         progress.AddComponent<SoundManager>();
-        progress.AddComponent<MaterialProvider>().avatars.Add(Host.Prefab(() => new GameObject("dude", typeof(SpriteRenderer))));
+        // The menu's MaterialProvider is the one found while it stands, so it also holds the level's asset.
+        var assets = progress.AddComponent<MaterialProvider>();
+        assets.avatars.Add(Host.Prefab(() => new GameObject("dude", typeof(SpriteRenderer))));
+        assets.speedUpNotice = SkateScene.speedUpNotice;
 
         var light = new GameObject("DirectionalLight").AddComponent<Light>();
         light.shadows = Progress.shadowsEnabled ? LightShadows.Hard : LightShadows.None;
@@ -70,7 +72,7 @@ public static class SkateMenu
         icons.AddComponent<AnchorCamera>();
         for (int i = 1; i <= 4; i++)
         {
-            GameObject icon = Element("player" + i, icons, new Vector3(i * 2 - 5, 0, 0));
+            GameObject icon = Element("icon" + i, icons, new Vector3(i * 2 - 5, 0, 0));
             GameObject dude = Obj("dude", icon, Vector3.zero);
             Obj("placeholder", dude, Vector3.zero);
             dude.AddComponent<RandomAvatarViz>();

@@ -52,8 +52,8 @@ public class SkateMenuTests
 
         GameObject.Find("MenuScenePlayerSelection").SendMessage("SetPlayers", "2");
         Assert.Equal(2, Progress.SELECTEDPLAYERS);
-        Assert.True(Shown("player2"));
-        Assert.Null(GameObject.Find("player3"));
+        Assert.True(Shown("icon2"));
+        Assert.Null(GameObject.Find("icon3"));
     }
 
     [Fact]
@@ -65,6 +65,7 @@ public class SkateMenuTests
         Assert.Equal(2, Progress.STARTPLAYERS);
         Assert.Equal(1, Progress.LEVEL);
         Assert.True(Progress.MAIN == GameObject.Find("Level"));
+        Assert.Equal(2, Object.FindObjectsOfType<Runner>().Length);
         Assert.False(Progress.MENU.activeSelf);
         Assert.Equal(MenuSceneManager.MODES.GAME, MenuSceneManager.mode);
         Assert.True(Shown("gameHud"));
@@ -93,7 +94,7 @@ public class SkateMenuTests
         Assert.True(Progress.MAIN == GameObject.Find("Level"));
         Assert.False(Progress.MENU.activeSelf);
         Assert.Equal(TransitionManager.GameState.game, TransitionManager.state);
-        Assert.Equal(4, Progress.STARTPLAYERS);
+        Assert.Equal(4, Object.FindObjectsOfType<Runner>().Length);
     }
 
     [Fact]
@@ -183,7 +184,7 @@ public class SkateMenuTests
         Gui.BroadcastMessage("SetGroup", "gameResult");
         Assert.True(Shown("RETRY"));
         Assert.False(Shown("gameHud"));
-        Assert.False(Shown("player1"));
+        Assert.False(Shown("icon1"));
         Gui.BroadcastMessage("SetGroup", "game");
         Assert.False(Shown("RETRY"));
         Assert.True(Shown("gameHud"));
