@@ -49,7 +49,7 @@ public static class SkateMenu
         var progress = new GameObject("PROGRESS");
         progress.AddComponent<Progress>();
         progress.AddComponent<SoundManager>();
-        // The menu's MaterialProvider is the one found while it stands, so it also holds the level's asset.
+        // MaterialProvider.Instance finds this one first while the menu stands, so it holds the level's notice too.
         var assets = progress.AddComponent<MaterialProvider>();
         assets.avatars.Add(Host.Prefab(() => new GameObject("dude", typeof(SpriteRenderer))));
         assets.speedUpNotice = SkateScene.speedUpNotice;
