@@ -11,10 +11,11 @@ public static class SkateScene
 {
     public const int GroundLayer = 9, CeilingLayer = 15, SensorLayer = 12, WallLayer = 13;
     public static readonly KeyCode[] ActionKeys = { KeyCode.Q, KeyCode.P, KeyCode.Z, KeyCode.N };
-    private static GameObject speedUpNotice, barrel;
+    internal static GameObject speedUpNotice, barrel;
 
     public static void Register()
     {
+        SkateMenu.Register();
         // The project's layer collision matrix: the riders' wall sensors only meet walls.
         for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(SensorLayer, layer, layer != WallLayer);
         GameObject exploNew = Host.Prefab(() =>
@@ -174,6 +175,7 @@ public static class SkateScene
         var digit = Make("playerDigit", rider.transform, rider.transform.position + Vector3.up * 1.5f);
         digit.AddComponent<SpriteRenderer>();
         digit.AddComponent<SetToPlayerNumberSprite>().sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        digit.AddComponent<AnchorCamera>();
 
         var character = Make("character", rider.transform, rider.transform.position);
         character.AddComponent<FollowSpecial>().target = rider.transform;
