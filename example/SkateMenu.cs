@@ -1,9 +1,25 @@
 using UnityEngine;
 
 /// <summary>
+/// A menu button, the host's part: a typed key clicks it while it is shown, and it sends its
+/// message (with its argument, if any) to its target, as the scene's buttons do.
+/// </summary>
+public class KeyButton : MonoBehaviour
+{
+    public KeyCode key;
+    public GameObject target;
+    public string message, argument;
+
+    void Update()
+    {
+        if (Input.GetKeyDown(key) && renderer.enabled) target.SendMessage(message, argument);
+    }
+}
+
+/// <summary>
 /// The skate game's menu scene and its results level (666). The menu's buttons send their
 /// messages (EndIntro, SetPlayers, FirstLevelLoad, ToggleMenuScene...) to GUICamera or to their
-/// menu scene when clicked; the script that clicks them is not among src/.
+/// menu scene; KeyButton clicks them from the keyboard.
 /// </summary>
 public static class SkateMenu
 {
@@ -42,6 +58,15 @@ public static class SkateMenu
         GameObject cam = Obj(name, parent, new Vector3(0, 0, -10));
         cam.AddComponent<Camera>().enabled = false;
         return cam;
+    }
+
+    static void Button(GameObject element, KeyCode key, GameObject target, string message, string argument = null)
+    {
+        KeyButton button = element.AddComponent<KeyButton>();
+        button.key = key;
+        button.target = target;
+        button.message = message;
+        button.argument = argument;
     }
 
     static void Menu()
@@ -104,6 +129,17 @@ public static class SkateMenu
 
         GameObject menuButton = Element("MENUBUTTON", null, new Vector3(6, 504, 0));
         menuButton.AddComponent<ShowHideButton>();
+
+        var intro = Obj("introButton", menuScene.transform.Find("MenuSceneIntro").gameObject, Vector3.zero);
+        intro.AddComponent<SpriteRenderer>();
+        Button(intro, KeyCode.Return, gui, "EndIntro");
+        GameObject buttons = Group("playerSelection", "selectionButtons", selection);
+        for (int i = 1; i <= 4; i++) Button(Element("players" + i, buttons, Vector3.zero), KeyCode.Alpha0 + i, selection, "SetPlayers", i.ToString());
+        Button(Element("PLAY", buttons, Vector3.zero), KeyCode.G, gui, "FirstLevelLoad");
+        Button(Element("RELOAD", buttons, Vector3.zero), KeyCode.R, gui, "ReloadAfterPlayerSelection");
+        Button(Element("CREDITS", buttons, Vector3.zero), KeyCode.C, gui, "ToCredits");
+        Button(Element("LEVELS", buttons, Vector3.zero), KeyCode.L, gui, "ToLevelSelection");
+        Button(menuButton, KeyCode.Escape, gui, "ToggleMenuScene");
 
         var shadows = new GameObject("SHADOWSBUTTON");
         shadows.transform.position = new Vector3(6, 496, 0);
