@@ -133,6 +133,10 @@ public static class SkateMenu
         var intro = Obj("introButton", menuScene.transform.Find("MenuSceneIntro").gameObject, Vector3.zero);
         intro.AddComponent<SpriteRenderer>();
         Button(intro, KeyCode.Return, gui, "EndIntro");
+        Obj("VERSION", intro, Vector3.zero).AddComponent<Version>();
+        GameObject version = Obj("version", intro, new Vector3(0, -4, 0));
+        version.AddComponent<TextMesh>();
+        version.AddComponent<ShowVersion>();
         GameObject buttons = Group("playerSelection", "selectionButtons", selection);
         for (int i = 1; i <= 4; i++) Button(Element("players" + i, buttons, Vector3.zero), KeyCode.Alpha0 + i, selection, "SetPlayers", i.ToString());
         Button(Element("PLAY", buttons, Vector3.zero), KeyCode.G, gui, "FirstLevelLoad");

@@ -96,7 +96,10 @@ public static class SkateScene
         var countdown = Make("countdown", level, new Vector3(0, 8, 0));
         var help = Make("help", countdown.transform, new Vector3(0, 5, 0));
         help.AddComponent<MeshRenderer>();
-        help.AddComponent<TextMesh>().text = "HOLD " + string.Join(", ", System.Array.ConvertAll(ActionKeys, k => k.ToString())) + " TO RIDE, LET GO TO JUMP";
+        help.AddComponent<TextMesh>();
+        var helpText = help.AddComponent<PlatformDependantText>();
+        helpText.NonTouchText = "HOLD " + string.Join(", ", System.Array.ConvertAll(ActionKeys, k => k.ToString())) + " TO RIDE, LET GO TO JUMP";
+        helpText.touchText = "HOLD YOUR ZONE TO RIDE, LET GO TO JUMP";
         help.AddComponent<ShowHideRenderer>();
         for (int p = 1; p <= Progress.STARTPLAYERS; p++)
         {
