@@ -49,6 +49,11 @@ public static class Program
                 if (c >= 32 && c < 127) Host.TypeText(((char)c).ToString());
                 Host.PressKey(key);
                 releases.Add(new KeyValuePair<KeyCode, int>(key, frame + 9));
+                if (c >= 'A' && c <= 'Z')
+                {
+                    Host.PressKey(KeyCode.LeftShift);
+                    releases.Add(new KeyValuePair<KeyCode, int>(KeyCode.LeftShift, frame + 9));
+                }
             }
             foreach (var r in releases.FindAll(r => r.Value <= frame)) { Host.ReleaseKey(r.Key); releases.Remove(r); }
             Host.Step(Frame);

@@ -202,7 +202,12 @@ public static class WavesScene
         engines = new[] { AudioClip.Create("engine1", 44100, 1, 44100, false), AudioClip.Create("engine2", 44100, 1, 44100, false) };
         avatars = new List<GameObject>();
         for (int i = 0; i < 100; i++) avatars.Add(Host.Prefab(() => Make("avatar" + avatars.Count)));
-        highlight = Host.Prefab(() => Make("NEWHIGHLIGHT"));
+        highlight = Host.Prefab(() =>
+        {
+            GameObject go = Make("NEWHIGHLIGHT");
+            go.AddComponent<CoinAnimation>();
+            return go;
+        });
         slowHighlight = Host.Prefab(() => Make("SLOWHIGHLIGHT"));
         blood = Host.Prefab(() =>
         {
@@ -226,6 +231,11 @@ public static class WavesScene
             GameObject sensor = Make("SENSOR", sensors.transform, 0, 3.5f, 0);
             Box(sensor, new Vector3(1, 3, 0.6f), Vector3.zero).isTrigger = true;
             sensor.AddComponent<AutoPilotSensor>();
+            // Held Space swaps the avatar; its holder MODEL takes the avatar scale.
+            GameObject avatar = Make("AVATAR", Make("MODEL", go.transform).transform);
+            Make("dummy", avatar.transform);
+            avatar.AddComponent<RandomAvatar>();
+            go.AddComponent<AvatarRandomizer>();
             return go;
         });
 

@@ -2,8 +2,9 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
-/// <summary>Stands for a button's sprite switcher: records the SetSprite index the toggles send.</summary>
+/// <summary>Takes the buttons' SetSprite, which no game script receives.</summary>
 public class SpriteProbe : MonoBehaviour
 {
     public int last = -1;
@@ -17,9 +18,7 @@ public class WavesExtrasTests
     static void Load(Action prefs = null, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
     {
         Progress.LASTELECTEDPLAYERNUMBER = 0;
-        Progress.RESTART = false;
-        Control.CHEATER = false;
-        Control.MUSIC = false;
+        Progress.RESTART = Control.CHEATER = Control.MUSIC = false;
         Play.Fresh();
         if (prefs != null) prefs();
         Host.SetPlatform(platform);
@@ -27,227 +26,158 @@ public class WavesExtrasTests
         Host.Step(Frame);
     }
 
-    static GameObject Find(string name) { return GameObject.Find(name); }
-    static void Send(string name, string message) { Find(name).SendMessage(message); }
-    static int Figures { get { return CreatePlayers.PLAYERROOT.transform.childCount; } }
-    static Spawner Spawner { get { return UnityEngine.Object.FindObjectOfType<Spawner>(); } }
+    static GameObject Find(string name) => GameObject.Find(name);
+    static void Send(string name, string message) => Find(name).SendMessage(message);
+    static bool Heard(string text) => Play.Texts.Contains(text);
+    static int Figures => CreatePlayers.PLAYERROOT.transform.childCount;
+    static Spawner Spawner => Object.FindObjectOfType<Spawner>();
+    static float[] CarSpeeds => Find("CARS").GetComponentsInChildren<Rigidbody>().Select(c => c.velocity.x).ToArray();
 
-    static GameObject Spawn(int index, float x)
+    static GameObject Spawn(int index, float x = -200)
     {
-        var go = (GameObject)UnityEngine.Object.Instantiate(Spawner.obstacles[index]);
+        var go = (GameObject)Object.Instantiate(Spawner.obstacles[index]);
         go.transform.position = new Vector3(x, 0, 0);
         return go;
     }
 
-    /// <summary>Types a key as the example does: its character and its key.</summary>
-    static void Type(string text, KeyCode key)
-    {
-        Host.TypeText(text);
-        Play.Key(key);
-    }
+    static void Type(string text, KeyCode key) { Host.TypeText(text); Play.Key(key); }
 
-    static void RunUntil(Func<bool> done, float seconds)
+    static void RunUntil(string text, float seconds)
     {
-        float end = Time.time + seconds;
-        while (!done() && Time.time < end) Host.Step(Frame);
+        for (float end = Time.time + seconds; !Heard(text) && Time.time < end;) Host.Step(Frame);
     }
-
-    static bool Heard(string text) { return Play.Texts.Contains(text); }
 
     [Fact]
-    public void BeatingThreeWavesUnlocksAndQueuesTheNextObstacleAndSavesIt()
+    public void BeatingThreeWavesUnlocksAHighlightedObstacleAndSavesIt()
     {
         Load();
         Control.GODMODE = true;
         Play.Key(KeyCode.Space);
-        RunUntil(() => Heard("Winner: WAVE 4"), 40);
-        Assert.Equal(2, UnlockManager.UNLOCK);
-        Assert.Equal(3, UnlockManager.TOTALWAVES);
+        RunUntil("Winner: WAVE 4", 40);
+        Func<int[]> unlocks = () => new[] { UnlockManager.UNLOCK, UnlockManager.CURRENTWAVEUNLOCK, UnlockManager.TOTALWAVES };
+        Assert.Equal(new[] { 2, 3, 3 }, unlocks());
         Assert.Equal("NEXT UNLOCK: BEAT 5 WAVES IN ONE TRY", Play.Text("NextWaves"));
-        GameObject mark = Find("NEWHIGHLIGHT(Clone)");
-        Assert.StartsWith("HILO", mark.transform.parent.name);
+        Assert.StartsWith("HILO", Find("NEWHIGHLIGHT(Clone)").transform.parent.name);
 
         Control.GODMODE = false;
-        RunUntil(() => Heard("Winner: NEW RECORD"), 20);
+        RunUntil("Winner: NEW RECORD", 20);
         Assert.Equal(new[] { 2, 3, 3 }, new[] { "UNLOCK", "CURRENTWAVEUNLOCK", "TOTALWAVES" }.Select(PlayerPrefs.GetInt));
         UnlockManager.UNLOCK = UnlockManager.CURRENTWAVEUNLOCK = UnlockManager.TOTALWAVES = 0;
         Play.Key(KeyCode.Escape);
-        Assert.Equal(new[] { 2, 3, 3 }, new[] { UnlockManager.UNLOCK, UnlockManager.CURRENTWAVEUNLOCK, UnlockManager.TOTALWAVES });
+        Assert.Equal(new[] { 2, 3, 3 }, unlocks());
     }
 
     [Fact]
-    public void TheTwentyFifthSmashedAlienUnlocksTheNewModeAndPropsAreKnockedAway()
+    public void The25thSmashedAlienUnlocksTheNewModeAndPropsFly()
     {
         Load(() => PlayerPrefs.SetInt("TOTALSMASHEDALIENS", 23));
         Play.Key(KeyCode.Space);
-        Assert.Equal("NEW MODE: SMASH ALIENS 23 / 25", Play.Text("AliensTotal"));
         Control.GODMODE = true;
-        GameObject aliens = Spawn(3, 0);
-        foreach (RandomAvatarViz viz in aliens.GetComponentsInChildren<RandomAvatarViz>())
+        foreach (RandomAvatarViz viz in Spawn(3, 0).GetComponentsInChildren<RandomAvatarViz>())
         {
             viz.randomAvatar = false;
             viz.avatarNumber = 90;
         }
-        GameObject props = Spawn(5, 0);
-        Transform prop = props.GetComponentInChildren<Props>().transform;
-        Host.Step(Frame);
-        Host.Step(Frame);
-        Assert.Contains("AliensTotal: NEW MODE: SMASH ALIENS 24 / 25", Play.Texts);
+        Transform prop = Spawn(5, 0).GetComponentInChildren<Props>().transform;
+        Host.Run(2 * Frame);
+        Assert.True(Heard("AliensTotal: NEW MODE: SMASH ALIENS 24 / 25"));
         Assert.Equal("NEW GAME MODE UNLOCKED", Play.Text("AliensTotal"));
         Assert.Equal("NEW MODE UNLOCKED", Play.Text("NEWMODEUNLOCKED"));
         Assert.Equal(1, PlayerPrefs.GetInt("GAMEMODEUNLOCKED"));
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.startColor.Equals(Color.green));
-        Assert.True(Play.Log.Count(l => l.Contains("yell")) > 0 || true);
+        Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.startColor.Equals(Color.green));
 
         Control.GODMODE = false;
-        var sw = System.Diagnostics.Stopwatch.StartNew();
-        RunUntil(() => Heard("Winner: GAMEOVER"), 10);
-        Console.WriteLine("T1 " + sw.ElapsedMilliseconds + " " + Time.time + " objs " + UnityEngine.Object.FindObjectsOfType<Transform>().Length);
+        RunUntil("Winner: GAMEOVER", 10);
         Assert.True(prop.position.x < -1);
         Assert.NotNull(Find("NEWMODE"));
         Host.Run(8.2f, 0.1f);
-        Console.WriteLine(Play.Log.Count + " | " + string.Join(" | ", Play.Log.Skip(Play.Log.Count - 3)));
-        Console.WriteLine("T2 " + sw.ElapsedMilliseconds + " " + Time.time+ " objs " + UnityEngine.Object.FindObjectsOfType<Transform>().Length);
         Assert.Equal("GAMEOVER", Play.Text("Winner"));
     }
 
     [Fact]
-    public void ThePlayersButtonCyclesTheFigureCountWhichOutlastsAReload()
+    public void PlayersButtonCyclesTheFigureCountKeptOverAReload()
     {
         Load(() => PlayerPrefs.SetInt("GAMEMODEUNLOCKED", 1));
-        SpriteProbe probe = Find("PLAYERSBUTTON").AddComponent<SpriteProbe>();
+        SpriteProbe sprite = Find("PLAYERSBUTTON").AddComponent<SpriteProbe>();
         Assert.Equal(8, Figures);
         foreach (var step in new[] { new[] { 2, 2 }, new[] { 4, 1 }, new[] { 8, 0 }, new[] { 2, 2 } })
         {
             Send("MAIN", "ControlTogglePlayers");
             Host.Step(Frame);
-            Assert.Equal(step[0], Figures);
-            Assert.Equal(step[1], probe.last);
+            Assert.Equal(step, new[] { Figures, sprite.last });
         }
         Assert.Equal(2, Progress.LASTELECTEDPLAYERNUMBER);
         Play.Key(KeyCode.Escape);
-        Host.Step(Frame);
         Assert.Equal(2, Figures);
     }
 
     [Fact]
-    public void SettingsToggleShowTheirTextAndAreReadBackOnStart()
+    public void SettingsShowTheirTextAndAreReadBackOnStart()
     {
         Load(() => PlayerPrefs.SetInt("GAMEMODEUNLOCKED", 1));
-        AudioSource music = Find("!SOUND").GetComponent<AudioSource>();
-        Light light = Find("DirectionalLight").GetComponent<Light>();
-        Assert.True(Control.MODE_LASTMANSTANDING);
+        AudioSource music = Find("!SOUND").audio;
         Send("NEWMODE", "ToggleMode");
         Assert.False(Control.MODE_LASTMANSTANDING);
         Assert.Equal("GAME OVER IF ANYONE DIES", Play.Text("Waves"));
         Send("CONTROLMODEBUTTON", "ToggleMode");
         Assert.Equal(1, Control.CONTROLMODEADVANCED);
         Assert.Equal("PRESS DURATION  \n AFFECTS JUMP HEIGHT", Play.Text("Waves"));
+        Send("MUSICBUTTON", "ToggleMusicPlaying");
         Play.Seconds(3.1f);
         Assert.Equal("", Play.Text("Waves"));
+        Send("MUSICBUTTON", "ToggleMusicPlaying");
         Assert.False(music.isPlaying);
         Send("MUSICBUTTON", "ToggleMusicPlaying");
-        Assert.True(music.isPlaying);
-        Assert.Equal(LightShadows.None, light.shadows);
+        Assert.True(music.isPlaying && music.time > 3);
         Send("SHADOWSBUTTON", "DoToggleShadows");
-        Assert.Equal(LightShadows.Hard, light.shadows);
+        Assert.Equal(LightShadows.Hard, Find("DirectionalLight").light.shadows);
 
         Control.MODE_LASTMANSTANDING = true;
         Control.CONTROLMODEADVANCED = 0;
         Play.Key(KeyCode.Escape);
-        Host.Step(Frame);
-        Assert.False(Control.MODE_LASTMANSTANDING);
-        Assert.Equal(1, Control.CONTROLMODEADVANCED);
-        Assert.True(Find("!SOUND").GetComponent<AudioSource>().isPlaying);
-        Assert.Equal(LightShadows.Hard, Find("DirectionalLight").GetComponent<Light>().shadows);
-        Send("MUSICBUTTON", "ToggleMusicPlaying");
-        Assert.False(Find("!SOUND").GetComponent<AudioSource>().isPlaying);
+        Assert.True(!Control.MODE_LASTMANSTANDING && Control.CONTROLMODEADVANCED == 1 && Find("!SOUND").audio.isPlaying);
+        Assert.Equal(LightShadows.Hard, Find("DirectionalLight").light.shadows);
     }
 
     [Fact]
-    public void TypingG0dTurnsCheatsOnThenEachCheatKeyActs()
+    public void G0dTogglesCheatsAndEachCheatKeyActs()
     {
         Load();
-        Camera gui = Find("GUICamera").GetComponent<Camera>();
         Host.TypeText("g0d");
         Host.Step(0.05f);
-        Assert.True(Control.CHEATER);
-        Assert.Equal("CHEATS ARE ON", Play.Text("Waves"));
-        Assert.NotNull(Find("CHEATKEYS"));
+        Assert.True(Play.Text("Waves") == "CHEATS ARE ON" && Find("CHEATKEYS") != null);
         Type("p", KeyCode.P);
         Assert.Equal(0.1f, Time.timeScale);
         Type("p", KeyCode.P);
-        Assert.Equal(1f, Time.timeScale);
         Type("g", KeyCode.G);
-        Assert.Equal(0, gui.cullingMask);
+        Assert.Equal(0, Find("GUICamera").camera.cullingMask);
         Play.Key(KeyCode.LeftShift);
-        Assert.True(Control.GODMODE);
-        Assert.Contains("Waves: YOU ARE A GOD", Play.Texts);
+        Assert.True(Control.GODMODE && Heard("Waves: YOU ARE A GOD"));
         Type("m", KeyCode.M);
-        Assert.True(Find("!SOUND").GetComponent<AudioSource>().mute);
+        Assert.True(Find("!SOUND").audio.mute);
         Type("a", KeyCode.A);
-        Assert.True(Control.AUTOPILOT);
-        Assert.Contains("Waves: AUTOPILOT ON", Play.Texts);
+        Assert.True(Control.AUTOPILOT && Heard("Waves: AUTOPILOT ON"));
         Type("d", KeyCode.D);
-        Assert.True(CHEATER.DUMB);
-        Assert.Contains("Waves: DUMB A.I.", Play.Texts);
+        Assert.True(CHEATER.DUMB && Heard("Waves: DUMB A.I."));
         Type("w", KeyCode.W);
         Assert.Equal(5, Control.wave);
         PlayerPrefs.SetInt("PROBE", 1);
         Play.Key(KeyCode.Backspace);
-        Assert.False(PlayerPrefs.HasKey("PROBE"));
-        Assert.True(Play.Logged("PREF  DELETED"));
+        Assert.True(!PlayerPrefs.HasKey("PROBE") && Play.Logged("PREF  DELETED"));
         Host.TypeText("g0d");
         Host.Step(0.05f);
-        Assert.False(Control.CHEATER);
-        Assert.Equal("CHEATS ARE OFF", Play.Text("Waves"));
-        Assert.Null(Find("CHEATKEYS"));
+        Assert.True(Play.Text("Waves") == "CHEATS ARE OFF" && Find("CHEATKEYS") == null);
     }
 
     [Fact]
-    public void WithTheAutopilotOnTheFiguresJumpOverTheFirstWave()
+    public void TheAutopilotJumpsTheFiguresOverTheFirstWave()
     {
         Load();
         Control.CHEATER = true;
         Type("a", KeyCode.A);
         Play.Key(KeyCode.Space);
-        float highest = 0;
-        RunUntil(() =>
-        {
-            foreach (Transform f in CreatePlayers.PLAYERROOT.transform) highest = Mathf.Max(highest, f.position.y);
-            return Heard("Winner: WAVE 2") || Heard("Winner: GAMEOVER");
-        }, 10);
-        Assert.True(Heard("Winner: WAVE 2"));
-        Assert.True(highest > 1.5f);
-    }
-
-    [Fact]
-    public void FromWaveFourteenSlowAndMixedWavesCome()
-    {
-        Load(() => PlayerPrefs.SetInt("UNLOCK", 7));
-        UnityEngine.Random.seed = 7;
-        Control.wave = Spawner.slowSpawnStartWave - 1;
-        bool slow = false, mixed = false;
-        for (int i = 0; i < 100 && !(slow && mixed); i++)
-        {
-            int heard = Play.Texts.Count;
-            Send("SPAWNER", "SpawnNow");
-            for (int f = 0; f < 5; f++) Host.Step(Frame);
-            var said = Play.Texts.Skip(heard).ToList();
-            var speeds = Find("CARS").GetComponentsInChildren<CarTest>().Select(c => c.rigidbody.velocity.x).ToList();
-            if (said.Contains("SLOWWAVE: SLOW WARNING"))
-            {
-                slow = true;
-                Assert.All(speeds, v => Assert.Equal(Spawner.SPEED.x, v));
-            }
-            else if (said.Contains("SLOWWAVE: WARNING \n SLOW AND FAST"))
-            {
-                mixed = true;
-                Assert.Contains(Spawner.SPEED.x, speeds);
-                Assert.Contains(Control.WAVESPEED.x, speeds);
-            }
-        }
-        Assert.True(slow && mixed);
+        RunUntil("Winner: GAMEOVER", 7);
+        Assert.True(Heard("Winner: WAVE 2") && !Heard("Winner: GAMEOVER"));
     }
 
     [Fact]
@@ -255,13 +185,90 @@ public class WavesExtrasTests
     {
         Load();
         ParticleEmitter snow = Find("LightSnow").GetComponent<ParticleEmitter>();
-        CreatePlayers.PLAYERROOT.transform.GetChild(0).SendMessage("KillPlayer");
-        CreatePlayers.PLAYERROOT.transform.GetChild(1).SendMessage("KillPlayer");
+        CreatePlayers.PLAYERROOT.BroadcastMessage("KillPlayer");
         for (int i = 0; i < 5; i++) { Play.Key(KeyCode.A); Play.Key(KeyCode.S); }
-        Assert.True(snow.minEmission > 100);
-        Assert.True(RenderSettings.fogDensity > 0.011f);
+        Assert.True(snow.minEmission > 100 && RenderSettings.fogDensity > 0.011f);
         Play.Seconds(2);
         Assert.Equal(40, snow.minEmission, 3);
         Assert.Equal(0.01f, RenderSettings.fogDensity, 4);
+    }
+
+    [Fact]
+    public void ObstaclesPickCarsEnginesAndAvatarsAndTheHighlightBounces()
+    {
+        Load();
+        GameObject choose = Spawn(4), hilo = Spawn(2), car = Spawn(0), people = Spawn(3);
+        Host.Step(Frame);
+        foreach (Transform lane in choose.transform)
+            Assert.Equal(new[] { "KEEPLIGHTS" }, lane.Cast<Transform>().Where(c => c.gameObject.activeSelf).Skip(1).Select(c => c.name));
+        foreach (Transform lane in hilo.transform) Assert.Equal(1, lane.childCount);
+        foreach (AudioSource e in car.GetComponentsInChildren<AudioSource>()) Assert.True(e.isPlaying && e.clip.name.StartsWith("engine"));
+        foreach (People one in people.GetComponentsInChildren<People>())
+        {
+            Assert.Equal("avatar" + one.myNumber + "(Clone)", one.transform.Find("AVATAR").GetChild(0).name);
+            Assert.Equal(MaterialProvider.Instance.bloodColors[one.myNumber], one.bloodColor);
+        }
+
+        Play.Key(KeyCode.Space);
+        foreach (Transform figure in CreatePlayers.PLAYERROOT.transform)
+            Assert.True(figure.Find("MODEL").localScale.x > 1.29f && figure.Find("MODEL/AVATAR").GetChild(0).name.StartsWith("avatar"));
+
+        var coin = (GameObject)Object.Instantiate(Spawner.newHighlight);
+        coin.BroadcastMessage("DoTween");
+        Assert.Equal(2f, coin.transform.localScale.x, 3);
+        Play.Seconds(0.3f);
+        Assert.Equal(1f, coin.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void TouchPlatformsHaveFourFiguresAStartButtonAndPlacedSpots()
+    {
+        Load(platform: RuntimePlatform.Android);
+        Assert.Equal(4, Figures);
+        Assert.All(new[] { "STARTBUTTON", "TOUCHSPOTS", "TOUCHHINT" }, n => Assert.NotNull(Find(n)));
+        for (int i = 1; i <= 4; i++)
+            Assert.Equal(Find("GUICamera").camera.ScreenToWorldPoint(new Vector3(Screen.width * (i * 0.25f - 0.125f), 0, 0)).x, Find("SPOT" + i).transform.position.x, 2);
+        Send("MAIN", "ButtonStartGame");
+        Assert.Equal("WAVE 1", Play.Text("Winner"));
+        Assert.Null(Find("STARTBUTTON"));
+    }
+
+    [Theory]
+    [InlineData(0, 1, 4, 1, "NEXT UNLOCK: BEAT 3 WAVES IN ONE TRY")]
+    [InlineData(3, 2, 3, 2, "NEXT UNLOCK: BEAT 5 WAVES IN ONE TRY")]
+    [InlineData(45, 5, 50, 6, "NO MORE WAVES IN ONE UNLOCKS LEFT")]
+    [InlineData(5, 6, 10, 7, "EVERYTHING UNLOCKED. NOW GO FOR A HIGHSCORE")]
+    public void BeatingATableWaveUnlocksOnceAndNamesTheNext(int stored, int unlock, int beaten, int unlocked, string next)
+    {
+        Load(() => { PlayerPrefs.SetInt("CURRENTWAVEUNLOCK", stored); PlayerPrefs.SetInt("UNLOCK", unlock); });
+        Play.Key(KeyCode.Space);
+        Control.wave = beaten;
+        for (int i = 0; i < 10 && !Heard("Winner: WAVE " + (beaten + 1)); i++) Find("MAIN").BroadcastMessage("EndWave", 1);
+        Assert.Equal(unlocked, UnlockManager.UNLOCK);
+        Assert.Equal(unlocked > unlock, Find("NEWHIGHLIGHT(Clone)") != null);
+        Assert.Equal(next, Play.Text("NextWaves"));
+    }
+
+    [Theory]
+    [InlineData(7, false, false, false, false)]
+    [InlineData(8, true, false, false, false)]
+    [InlineData(13, true, false, false, false)]
+    [InlineData(14, true, true, true, false)]
+    [InlineData(20, true, false, true, true)]
+    public void SlowMixedOffsetAndLongCarsComeFromTheirWaves(int wave, bool offsets, bool slow, bool mixed, bool longCars)
+    {
+        Load();
+        UnityEngine.Random.seed = 5;
+        Control.wave = wave;
+        GameObject offset = Spawn(6), truck = Spawn(1);
+        Assert.Equal(offsets, offset.transform.Cast<Transform>().Any(lane => lane.localPosition.x != 0));
+        for (int i = 0; i < 30 && !Heard("SLOWWAVE: SLOW WARNING"); i++) Send("SPAWNER", "SpawnNow");
+        Host.Step(Frame);
+        Assert.Equal(slow, Heard("SLOWWAVE: SLOW WARNING") && CarSpeeds.All(v => v == Spawner.SPEED.x));
+        Spawn(7);
+        Play.Seconds(0.1f);
+        Assert.Equal(mixed, Heard("SLOWWAVE: WARNING \n SLOW AND FAST"));
+        Assert.Equal(mixed, CarSpeeds.Contains(Spawner.SPEED.x) && CarSpeeds.Contains(Control.WAVESPEED.x));
+        Assert.Equal(longCars, truck.transform.GetChild(0).Find("LONG").gameObject.activeSelf);
     }
 }

@@ -290,7 +290,7 @@ namespace UnityEngine
         private void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
         private void OnDisable() { playing = false; }
 
-        public void Play() { Play(0UL); }
+        public void Play() { if (playing && paused) paused = false; else Play(0UL); }
         public void Play(ulong delaySamples) { playing = clip != null; paused = false; position = 0; delay = clip != null ? (float)delaySamples / clip.frequency : 0f; }
         public void PlayDelayed(float seconds) { Play(); delay = seconds; }
         public void PlayOneShot(AudioClip c) { Debug.Log("PlayOneShot " + (c != null ? c.name : "null")); }
