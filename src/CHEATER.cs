@@ -137,7 +137,7 @@ public class CHEATER : MonoBehaviour {
 		//CHEAT CODE
 		if(!keyDown){
 			copyString = Input.inputString;
-			keyDown = true;
+			keyDown = copyString != string.Empty;
 			// Equal consecutive chunks are skipped, so a doubled letter in a code is lost;
 			// userString grows until the code appears.
 			if(lastCopyString != copyString && copyString != string.Empty){
