@@ -9,21 +9,8 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    // DOTween's order; Unset means the default ease, OutQuad.
-    public enum Ease
-    {
-        Unset, Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
-    }
+    // The eases that src/ sets; Unset, as every tween starts, is DOTween's default, OutQuad.
+    public enum Ease { Unset, InCubic, OutCubic, InCirc, InElastic, InBounce }
 
     public static class DOTween
     {
@@ -49,34 +36,16 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease ease, float x)
         {
-            if (ease == Ease.Unset) ease = Ease.OutQuad;
-            if (ease == Ease.Linear) return x;
-            int family = ((int)ease - 2) / 3, kind = ((int)ease - 2) % 3;
-            if (kind == 0) return In(family, x, false);
-            if (kind == 1) return 1 - In(family, 1 - x, false);
-            return x < 0.5f ? In(family, 2 * x, true) / 2 : 1 - In(family, 2 - 2 * x, true) / 2;
-        }
-
-        static float In(int family, float x, bool inOut)
-        {
-            switch (family)
+            switch (ease)
             {
-                case 0: return 1 - (float)Math.Cos(x * Math.PI / 2);
-                case 1: return x * x;
-                case 2: return x * x * x;
-                case 3: return x * x * x * x;
-                case 4: return x * x * x * x * x;
-                case 5: return x == 0 ? 0 : (float)Math.Pow(2, 10 * x - 10);
-                case 6: return 1 - (float)Math.Sqrt(1 - x * x);
-                case 7:
+                case Ease.InCubic: return x * x * x;
+                case Ease.OutCubic: return 1 - (1 - x) * (1 - x) * (1 - x);
+                case Ease.InCirc: return 1 - (float)Math.Sqrt(1 - x * x);
+                case Ease.InElastic:
                     if (x == 0 || x == 1) return x;
-                    double p = inOut ? 0.45 : 0.3;
-                    return -(float)(Math.Pow(2, 10 * x - 10) * Math.Sin((x - 1 - p / 4) * 2 * Math.PI / p));
-                case 8:
-                    float s = inOut ? 1.70158f * 1.525f : 1.70158f;
-                    return x * x * ((s + 1) * x - s);
-                default:
-                    return 1 - OutBounce(1 - x);
+                    return -(float)(Math.Pow(2, 10 * x - 10) * Math.Sin((x - 1.075) * 2 * Math.PI / 0.3));
+                case Ease.InBounce: return 1 - OutBounce(1 - x);
+                default: return 1 - (1 - x) * (1 - x);
             }
         }
 

@@ -11,11 +11,8 @@ namespace UnityEngine
 {
     public static class Host
     {
-        internal class Invocation { public MonoBehaviour target; public string method; public float at; public float repeat = -1; }
-
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        internal static List<Invocation> invokes = new List<Invocation>();
         internal static bool buildingAsset;
         private static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         private static readonly Dictionary<int, string> sceneIndices = new Dictionary<int, string>();
@@ -27,9 +24,7 @@ namespace UnityEngine
         public static event Action<string> Logged;
         /// <summary>Each TextMesh whose text changes, with its new text.</summary>
         public static event Action<TextMesh, string> TextChanged;
-        public static string LoadedLevelName = "";
         public static int LoadedLevel;
-        public static int FrameCount;
 
         internal static void Log(string line) { Logged?.Invoke(line); }
         internal static void Text(TextMesh mesh, string text) { TextChanged?.Invoke(mesh, text); }
@@ -70,8 +65,6 @@ namespace UnityEngine
             if (!additive)
             {
                 foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
-                invokes.RemoveAll(i => i.target == null);
-                LoadedLevelName = name;
                 LoadedLevel = SceneIndex(name);
             }
             scene.Value();
@@ -82,21 +75,17 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToList()) if (!go.asset && go.transform.parent == null) DestroyNow(go);
             objects.RemoveAll(g => g.destroyed);
-            destroyQueue.Clear(); invokes.Clear(); pendingLoads.Clear();
+            destroyQueue.Clear(); pendingLoads.Clear();
             Time.Reset(); Input.Reset();
             Application.platform = RuntimePlatform.LinuxPlayer;
             DG.Tweening.DOTween.Clear();
-            FrameCount = 0;
         }
 
         /// <summary>Runs one frame of dt seconds: Start, FixedUpdate and physics at the fixed step, Update, tweens, LateUpdate, destruction, loads.</summary>
         public static void Step(float dt)
         {
-            FrameCount++;
             Input.BeginFrame();
             float scaled = dt * Time.timeScale;
-            Time.unscaledDeltaTime = dt;
-            Time.realtimeSinceStartup += dt;
             float target = Time.time + scaled;
             Time.deltaTime = Time.fixedDeltaTime;
             StartPending();
@@ -112,7 +101,6 @@ namespace UnityEngine
             foreach (var b in Behaviours()) Call(b, "Update");
             AudioSource.Advance(dt);
             ParticleSystem.Advance(scaled);
-            RunInvokes();
             DG.Tweening.DOTween.Update(scaled);
             foreach (var b in Behaviours()) Call(b, "LateUpdate");
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time + 1e-5f).ToList()) { destroyQueue.Remove(d); DestroyNow(d.Key); }
@@ -147,15 +135,6 @@ namespace UnityEngine
                     b.started = true;
                     Call(b, "Start");
                 }
-            }
-        }
-        private static void RunInvokes()
-        {
-            foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
-            {
-                if (i.target == null) { invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
-                if (i.target.owner.activeInHierarchy) Call(i.target, i.method);
             }
         }
 
@@ -250,12 +229,6 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        internal static Type FindType(string name)
-        {
-            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                .First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
-        }
-
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -334,10 +307,9 @@ namespace UnityEngine
         public static void TypeText(string text) { Input.typed += text; }
         /// <summary>Makes an axis or button read 1 while the key is held.</summary>
         public static void MapAxis(string axis, KeyCode key) { Input.axisKeys[axis] = key; }
-        public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void SetMouse(Vector3 position) { Input.mousePosition = position; }
-        public static void PressMouse(int button) { Input.Press((KeyCode)(1000 + button)); }
-        public static void ReleaseMouse(int button) { Input.Release((KeyCode)(1000 + button)); }
+        public static void PressMouse(int button) { Input.Press(KeyCode.Mouse0 + button); }
+        public static void ReleaseMouse(int button) { Input.Release(KeyCode.Mouse0 + button); }
         public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
     }

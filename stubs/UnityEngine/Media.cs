@@ -8,17 +8,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum LightShadows { None, Hard, Soft }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum LightShadows { None, Hard }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public class Camera : Behaviour
     {
         public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public int cullingMask = -1;
-        public Color backgroundColor;
         public static Camera main
         {
             get
@@ -31,8 +28,6 @@ namespace UnityEngine
         [Obsolete] public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
         [Obsolete] public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         public Matrix4x4 worldToCameraMatrix
         {
@@ -87,26 +82,19 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public LightShadows shadows;
-        public float intensity = 1f, range = 10f;
-        public Color color = Color.white;
     }
 
     public static class RenderSettings
     {
-        public static bool fog;
         public static float fogDensity;
-        public static Color fogColor, ambientLight;
     }
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
         public Texture mainTexture;
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
-        public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
-        public Color GetColor(string property) { return color; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
     }
 
     public class Shader : Object
@@ -117,7 +105,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         public int width, height;
-        public FilterMode filterMode;
     }
 
     public class Texture2D : Texture
@@ -127,23 +114,16 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { Resize(width, height); }
         public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color32[width * height]; return true; }
         public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
         public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-        public Rect rect;
-    }
+    public class Sprite : Object { }
 
     public struct Rect
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
     }
 
     public class Mesh : Object
@@ -151,11 +131,10 @@ namespace UnityEngine
         public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public Color[] colors = new Color[0];
-        public Color32[] colors32 = new Color32[0];
         public int[] triangles = new int[0];
         public Bounds bounds;
         public int vertexCount { get { return vertices.Length; } }
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; triangles = new int[0]; bounds = new Bounds(); }
+        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; bounds = new Bounds(); }
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -163,14 +142,12 @@ namespace UnityEngine
             foreach (Vector3 v in vertices) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateNormals() { }
         internal static Mesh Cube() { return new Mesh { name = "Cube", bounds = new Bounds(Vector3.zero, Vector3.one) }; }
     }
 
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class Renderer : Component
@@ -178,8 +155,6 @@ namespace UnityEngine
         private bool isEnabled = true;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
         public Material sharedMaterial;
-        public bool castShadows = true, receiveShadows = true;
-        public int sortingOrder;
         [NonSerialized] private Material ownMaterial;
         public Material material
         {
@@ -191,7 +166,6 @@ namespace UnityEngine
             }
             set { sharedMaterial = ownMaterial = value; }
         }
-        public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
         public virtual Bounds bounds
         {
             get
@@ -201,7 +175,6 @@ namespace UnityEngine
                 return Collider.WorldBounds(transform, local);
             }
         }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -215,10 +188,7 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         private string shown = "";
-        public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
-        public TextAnchor anchor;
         public string text
         {
             get { return shown; }
@@ -229,7 +199,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples, frequency = 44100, channels = 1;
-        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
@@ -265,9 +234,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, panLevel = 1f, pan;
-        public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause, bypassEffects;
-        public int priority = 128;
+        public float volume = 1f, pitch = 1f;
+        public bool loop, mute, playOnAwake = true;
         [NonSerialized] private bool playing, paused;
         [NonSerialized] private float delay;
         [NonSerialized] private double position;
@@ -283,14 +251,11 @@ namespace UnityEngine
         private void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
         private void OnDisable() { playing = false; }
 
-        public void Play() { if (playing && paused) paused = false; else Play(0UL); }
-        public void Play(ulong delaySamples) { playing = clip != null; paused = false; position = 0; delay = clip != null ? (float)delaySamples / clip.frequency : 0f; }
-        public void PlayDelayed(float seconds) { Play(0UL); delay = seconds; }
-        public void PlayOneShot(AudioClip c) { Debug.Log("PlayOneShot " + (c != null ? c.name : "null")); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
+        // As in Unity 4, Play after Pause resumes.
+        public void Play() { if (playing && paused) paused = false; else PlayDelayed(0f); }
+        public void PlayDelayed(float seconds) { playing = clip != null; paused = false; position = 0; delay = seconds; }
         public void Stop() { playing = false; paused = false; position = 0; }
         public void Pause() { if (playing) paused = true; }
-        public void UnPause() { paused = false; }
 
         internal static void Advance(float dt)
         {
@@ -312,62 +277,36 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public float duration = 1f, startLifetime = 1f, emissionRate = 10f, playbackSpeed = 1f;
-        public bool loop, playOnAwake = true, enableEmission = true;
+        public float duration = 1f, startLifetime = 1f;
+        public bool loop;
         [NonSerialized] private bool playing;
         [NonSerialized] private float elapsed;
-        public bool isPlaying { get { return playing; } }
-        public float time { get { return elapsed; } }
-        private void Awake() { if (playOnAwake) Play(); }
-        public void Play() { playing = true; elapsed = 0; }
-        public void Stop() { playing = false; }
-        public bool IsAlive() { return IsAlive(true); }
-        public bool IsAlive(bool withChildren)
+        private void Awake() { playing = true; }
+        // Alive while it or a child system plays.
+        public bool IsAlive()
         {
             bool alive = playing && (loop || elapsed < duration + startLifetime);
-            if (withChildren)
-                foreach (Transform c in transform) { var p = c.gameObject.GetComponent<ParticleSystem>(); if (p != null && p.IsAlive(true)) alive = true; }
+            foreach (Transform c in transform) { var p = c.gameObject.GetComponent<ParticleSystem>(); if (p != null && p.IsAlive()) alive = true; }
             return alive;
         }
         internal static void Advance(float dt)
         {
-            foreach (ParticleSystem p in Object.FindObjectsOfType<ParticleSystem>()) if (p.playing) p.elapsed += dt * p.playbackSpeed;
+            foreach (ParticleSystem p in Object.FindObjectsOfType<ParticleSystem>()) if (p.playing) p.elapsed += dt;
         }
     }
 
     public class ParticleEmitter : Component
     {
-        public float minEmission, maxEmission, minSize, maxSize, minEnergy, maxEnergy;
-        public bool emit = true, enabled = true;
-        public void ClearParticles() { }
+        public float minEmission, maxEmission, maxSize;
     }
 
-    public class AnimationClip : Object
-    {
-        public float length;
-    }
+    public class AnimationClip : Object { }
 
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
-        public bool playAutomatically = true;
         [NonSerialized] private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-        [NonSerialized] private string current;
         public void AddClip(AnimationClip c, string newName) { clips[newName] = c; }
-        public bool Play() { current = clip != null ? clip.name : null; return clip != null; }
-        public bool Play(string animation) { current = animation; return clips.ContainsKey(animation); }
-        public void Stop() { current = null; }
-        public bool isPlaying { get { return current != null; } }
-        public int GetClipCount() { return clips.Count; }
     }
 
-    public class Animator : Behaviour
-    {
-        public float speed = 1f;
-        [NonSerialized] private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void Play(string state) { parameters["state"] = state; }
-    }
+    public class Animator : Behaviour { }
 }

@@ -7,53 +7,32 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyInterpolation { None, Interpolate }
+    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionZ = 8, FreezeRotation = 112 }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic, freezeRotation;
+        public bool useGravity = true, isKinematic;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
-        [NonSerialized] internal bool sleeping;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            sleeping = false;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
-        public void AddTorque(Vector3 torque) { }
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void Sleep() { sleeping = true; velocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
+        // As ForceMode.Force: the force acts over one fixed step. No spin, so the position does not matter.
+        public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * Time.fixedDeltaTime / mass; }
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
     }
 
     public class PhysicMaterial : Object
     {
-        public float bounciness, dynamicFriction, staticFriction;
+        public float bounciness;
     }
 
     public class Collider : Component
     {
         private bool isEnabled = true;
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
+        public PhysicMaterial material;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
         public Rigidbody attachedRigidbody
         {
@@ -67,7 +46,6 @@ namespace UnityEngine
                 return WorldBounds(transform, LocalBounds());
             }
         }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.RayBox(this, ray, distance, out hitInfo); }
 
         /// <summary>The world box around a local box carried by the transform.</summary>
         internal static Bounds WorldBounds(Transform transform, Bounds local)
@@ -87,34 +65,16 @@ namespace UnityEngine
         public override Bounds LocalBounds() { return new Bounds(center, size); }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds LocalBounds() { return new Bounds(center, Vector3.one * radius * 2); }
-    }
-
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex, smoothSphereCollisions;
         public override Bounds LocalBounds() { return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero); }
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
@@ -122,8 +82,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -149,12 +107,11 @@ namespace UnityEngine
             var solids = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var body in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
-                if (body.destroyed || body.isKinematic || body.sleeping) continue;
+                if (body.destroyed || body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * dt;
                 if (body.drag > 0) body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
                 Vector3 v = body.velocity;
                 if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-                if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
                 if ((body.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
                 body.velocity = v;
                 body.transform.position += v * dt;
@@ -233,17 +190,9 @@ namespace UnityEngine
             }
             else
             {
-                Tell(a, "OnCollision" + phase, Between(a, b));
-                Tell(b, "OnCollision" + phase, Between(b, a));
+                Tell(a, "OnCollision" + phase, new Collision { collider = b });
+                Tell(b, "OnCollision" + phase, new Collision { collider = a });
             }
-        }
-        private static Collision Between(Collider self, Collider other)
-        {
-            Vector3 point = other.bounds.ClosestPoint(self.bounds.center);
-            Vector3 normal = (self.bounds.center - point).normalized;
-            Vector3 vs = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector3.zero;
-            Vector3 vo = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero;
-            return new Collision { collider = other, relativeVelocity = vo - vs, contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } } };
         }
         private static void Tell(Collider self, string message, object arg)
         {
@@ -256,13 +205,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour m && m.enabled && !c.destroyed) Host.Call(c, message, arg, true);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's runtime services: Time, Input (fed by Host), Application,
-// PlayerPrefs (kept in a file), Debug (lines go to Host.Logged and the console), Resources and Screen.
+// PlayerPrefs (kept in a file), Debug (lines go to Host.Logged), Resources and Screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,19 +10,16 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, fixedTime, unscaledDeltaTime, realtimeSinceStartup;
+        public static float time, deltaTime, fixedTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static int frameCount { get { return Host.FrameCount; } }
-        internal static void Reset() { time = deltaTime = fixedTime = unscaledDeltaTime = realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; timeScale = 1f; }
+        internal static void Reset() { time = deltaTime = fixedTime = 0; fixedDeltaTime = 0.02f; timeScale = 1f; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended = 3, Canceled }
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
         public int tapCount;
     }
@@ -32,10 +29,9 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         private static readonly List<KeyValuePair<KeyCode, bool>> events = new List<KeyValuePair<KeyCode, bool>>();
         internal static readonly Dictionary<string, KeyCode> axisKeys = new Dictionary<string, KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static string typed = "";
         public static Vector3 mousePosition;
-        public static Touch[] touches = new Touch[0];
+        internal static Touch[] touches = new Touch[0];
         public static string inputString { get; private set; } = "";
 
         internal static void Press(KeyCode key) { events.Add(new KeyValuePair<KeyCode, bool>(key, true)); }
@@ -55,41 +51,28 @@ namespace UnityEngine
             typed = "";
         }
         internal static void EndFrame() { down.Clear(); up.Clear(); inputString = ""; }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); events.Clear(); axisKeys.Clear(); axes.Clear(); typed = ""; inputString = ""; touches = new Touch[0]; mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); events.Clear(); axisKeys.Clear(); typed = ""; inputString = ""; touches = new Touch[0]; mousePosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool GetMouseButton(int button) { return held.Contains((KeyCode)(1000 + button)); }
-        public static bool GetMouseButtonDown(int button) { return down.Contains((KeyCode)(1000 + button)); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains((KeyCode)(1000 + button)); }
+        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static float GetAxisRaw(string axisName)
         {
             KeyCode key;
             if (axisKeys.TryGetValue(axisName, out key) && held.Contains(key)) return 1f;
-            if (axisName == "Fire1" && held.Contains((KeyCode)1000)) return 1f;
-            float v;
-            return axes.TryGetValue(axisName, out v) ? v : 0f;
+            return axisName == "Fire1" && held.Contains(KeyCode.Mouse0) ? 1f : 0f;
         }
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
         public static bool GetButton(string buttonName) { return GetAxisRaw(buttonName) != 0f; }
-        public static bool GetButtonDown(string buttonName)
-        {
-            KeyCode key;
-            return (axisKeys.TryGetValue(buttonName, out key) && down.Contains(key)) || (buttonName == "Fire1" && down.Contains((KeyCode)1000));
-        }
-        public static string[] joystickNames = new string[0];
-        public static string[] GetJoystickNames() { return joystickNames; }
+        public static string[] GetJoystickNames() { return new string[0]; }
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-        WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 21
+        OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 21
     }
 
     public static class Application
@@ -97,12 +80,9 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static bool quitRequested;
         public static int loadedLevel { get { return Host.LoadedLevel; } }
-        public static string loadedLevelName { get { return Host.LoadedLevelName; } }
         public static void LoadLevel(int index) { Host.QueueLoad(Host.SceneName(index) ?? index.ToString(), false); }
-        public static void LoadLevel(string name) { Host.QueueLoad(name, false); }
         public static void LoadLevelAdditive(int index) { Host.QueueLoad(Host.SceneName(index) ?? index.ToString(), true); }
         public static void LoadLevelAdditive(string name) { Host.QueueLoad(name, true); }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
@@ -145,43 +125,27 @@ namespace UnityEngine
         public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value)); }
         private static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value.Replace("\n", " ")); }
         public static int GetInt(string key, int defaultValue = 0) { string v; int r; return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { string v; float r; return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Host.Log("Warning: " + message); }
         public static void LogError(object message) { Host.Log("Error: " + message); }
-        public static void LogException(Exception e) { Host.Log("Exception: " + e); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 
     public static class Resources
     {
         private static List<AudioClip> clips;
         public static Object Load(string path) { Object o; return Host.prefabs.TryGetValue(path, out o) ? o : null; }
-        public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
         public static Object[] LoadAll(string path)
         {
-            if (path != "Audio")
-                return Host.prefabs.Where(p => p.Key.StartsWith(path + "/")).Select(p => p.Value).ToArray();
+            if (path != "Audio") return new Object[0];
             if (clips == null)
             {
                 string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Audio");
@@ -191,13 +155,10 @@ namespace UnityEngine
             }
             return clips.ToArray();
         }
-        public static Object[] LoadAll(string path, Type type) { return LoadAll(path).Where(type.IsInstanceOfType).ToArray(); }
     }
 
     public static class Screen
     {
         public static int width = 1024, height = 768;
-        public static ScreenOrientation orientation = ScreenOrientation.Landscape;
     }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 }
