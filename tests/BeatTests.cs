@@ -40,7 +40,7 @@ public class BeatTests
 
         Assert.Equal(Enumerable.Range(1, 15).Concat(new[] { 0 }), rec.Steps);
         for (int i = 0; i < 16; i++) Assert.Equal((i + 1) * 0.125f, rec.Beats[i], 3);
-        Assert.All(rec.Offsets, o => Assert.InRange(o, 0f, 0.0625f));
+        Assert.All(rec.Offsets, o => Assert.InRange(o, 0.045f, 0.0625f));
     }
 
     [Fact]
