@@ -38,7 +38,16 @@ public static class Program
 
         var releases = new List<KeyValuePair<KeyCode, int>>();
         var clock = Stopwatch.StartNew();
-        int frame = 0;
+        int frame = 0, lastTyped = -9;
+        // A key typed again while it is held stays held 9 frames longer.
+        Action<KeyCode> hold = key =>
+        {
+            int until = frame + 9;
+            foreach (var r in releases) if (r.Key == key) until = Math.Max(until, r.Value + 9);
+            releases.RemoveAll(r => r.Key == key);
+            Host.PressKey(key);
+            releases.Add(new KeyValuePair<KeyCode, int>(key, until));
+        };
         while (!(ended && typed.IsEmpty) && !Application.quitRequested)
         {
             int c;
@@ -46,14 +55,12 @@ public static class Program
             {
                 KeyCode key = KeyFor(c, typed);
                 if (key == KeyCode.None) continue;
+                // The Enter that sends a terminal line of keys is not pressed itself.
+                if (key != KeyCode.Return) lastTyped = frame;
+                else if (frame - lastTyped <= 1) continue;
                 if (c >= 32 && c < 127) Host.TypeText(((char)c).ToString());
-                Host.PressKey(key);
-                releases.Add(new KeyValuePair<KeyCode, int>(key, frame + 9));
-                if (c >= 'A' && c <= 'Z')
-                {
-                    Host.PressKey(KeyCode.LeftShift);
-                    releases.Add(new KeyValuePair<KeyCode, int>(KeyCode.LeftShift, frame + 9));
-                }
+                hold(key);
+                if (c >= 'A' && c <= 'Z') hold(KeyCode.LeftShift);
             }
             foreach (var r in releases.FindAll(r => r.Value <= frame)) { Host.ReleaseKey(r.Key); releases.Remove(r); }
             Host.Step(Frame);

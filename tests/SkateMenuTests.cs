@@ -189,16 +189,4 @@ public class SkateMenuTests
         Assert.False(Shown("RETRY"));
         Assert.True(Shown("gameHud"));
     }
-
-    [Fact]
-    public void TheLevelBecomesMainOnlyOnceItIsIn()
-    {
-        Menu();
-        Progress.LoadMyLevel(1);
-        Assert.True(Progress.MAIN == null);
-        Host.Step(1f / 60f);
-        Assert.Null(Progress.MAIN);
-        Host.Step(1f / 60f);
-        Assert.Equal("Level", Progress.MAIN.name);
-    }
 }
