@@ -119,6 +119,7 @@ public class HelpersTests
         }
         Assert.Equal(new[] { "ALPHA VERSION", "ALPHA VERSION 0.1", "PRESS", "HIT SPACE TO RESTART", "TAP", "TWO FINGERS DOUBLE TAP TO RESTART" },
             new[] { "NoVersion", "WithVersion", "HintFalse", "RestartFalse", "HintTrue", "RestartTrue" }.Select(Play.Text));
+        PlayerHandler.TOUCHDEVICE = false;
     }
 
     [Fact]
