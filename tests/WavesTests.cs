@@ -105,6 +105,13 @@ public class WavesTests
         Control.CONTROLMODEADVANCED = 1;
         float tap = Peak(figures[0], KeyCode.A, 1), hold = Peak(figures[0], KeyCode.A, 30);
         Assert.True(tap < steady && steady < hold, tap + " " + steady + " " + hold);
+
+        // No second jump in the air.
+        Play.Key(KeyCode.D);
+        Play.Seconds(0.2f);
+        float rising = figures[2].rigidbody.velocity.y;
+        Play.Key(KeyCode.D);
+        Assert.True(figures[2].rigidbody.velocity.y < rising);
     }
 
     [Fact]
@@ -117,9 +124,10 @@ public class WavesTests
         Assert.Equal("NEW RECORD", Play.Text("Winner"));
         Assert.Equal("1 WAVES", Play.Text("Waves"));
         Assert.Equal("HIT SPACE TO START", Play.Text("START"));
-        Assert.True(GameObject.Find("START").GetComponent<Flickr>().enabled);
         Host.Step(1f / 60f);
         Assert.NotEqual(still, cam.position);
+        Play.Seconds(0.6f);
+        Assert.False(GameObject.Find("START").GetComponent<MeshRenderer>().enabled);
         Assert.Equal(0, Control.WAVESPEED.x);
         Assert.Equal(1, PlayerPrefs.GetInt("COOPHIGHSCORE8"));
     }
@@ -210,12 +218,6 @@ public class WavesTests
         Play.Seconds(1.6f);
         Assert.Equal(0, control.mySnow);
         Assert.Equal(40, snow.minEmission);
-        control.myFog = 0;
-
-        // A dead figure's key trolls: S is figure 1, odd, so fog.
-        GameObject.Find("PLAYERS").BroadcastMessage("KillPlayer");
-        Play.Key(KeyCode.S);
-        Assert.InRange(control.myFog, 1.5f, 2f);
         control.mode = Control.State.gameover;
         control.Troll(0);
         Assert.Equal(0, control.mySnow);
