@@ -77,12 +77,14 @@ public static class WavesScene
         provider.engineSounds = engines;
         provider.speedUpNotice = highlight;
 
-        // The settings buttons; their handlers are called by message, as the buttons would.
-        root("PLAYERSBUTTON").AddComponent<TogglePlayers>();
-        root("MUSICBUTTON").AddComponent<ToggleMusic>();
-        root("SHADOWSBUTTON").AddComponent<ToggleShadows>();
-        root("CONTROLMODEBUTTON").AddComponent<ToggleControlMode>();
-        root("NEWMODE").AddComponent<ToggleGameMode>();
+        // The settings buttons; keys 1 to 5 click them (KeyButton, the host's part), sending their
+        // handlers' messages as the buttons would.
+        GameObject players = root("PLAYERSBUTTON");
+        players.AddComponent<TogglePlayers>();
+        Click(root("NEWMODE"), KeyCode.Alpha2, "ToggleMode").AddComponent<ToggleGameMode>();
+        Click(root("MUSICBUTTON"), KeyCode.Alpha3, "ToggleMusicPlaying").AddComponent<ToggleMusic>();
+        Click(root("SHADOWSBUTTON"), KeyCode.Alpha4, "DoToggleShadows").AddComponent<ToggleShadows>();
+        Click(root("CONTROLMODEBUTTON"), KeyCode.Alpha5, "ToggleMode").AddComponent<ToggleControlMode>();
         GameObject freak = root("CONTROL-FREAK");
         freak.AddComponent<TouchController>();
         GameObject spots = root("TOUCHSPOTS");
@@ -113,6 +115,7 @@ public static class WavesScene
         main.AddComponent<Control>();
         main.AddComponent<UnlockManager>();
         main.AddComponent<CreatePlayers>().playerSource = figure;
+        Click(players, KeyCode.Alpha1, "ControlTogglePlayers", main);
 
         foreach (GameObject go in roots) go.SetActive(true);
     }
@@ -123,6 +126,16 @@ public static class WavesScene
         if (parent != null) go.transform.parent = parent;
         go.transform.localPosition = new Vector3(x, y, z);
         return go;
+    }
+
+    static GameObject Click(GameObject button, KeyCode key, string message, GameObject target = null)
+    {
+        button.AddComponent<MeshRenderer>();
+        KeyButton click = button.AddComponent<KeyButton>();
+        click.key = key;
+        click.target = target ?? button;
+        click.message = message;
+        return button;
     }
 
     static BoxCollider Box(GameObject go, Vector3 size, Vector3 center)
