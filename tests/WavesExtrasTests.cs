@@ -20,6 +20,7 @@ public class WavesExtrasTests
         Progress.LASTELECTEDPLAYERNUMBER = 0;
         Progress.RESTART = Control.CHEATER = Control.MUSIC = false;
         Play.Fresh();
+        UnityEngine.Random.seed = 1;
         if (prefs != null) prefs();
         Host.SetPlatform(platform);
         Host.LoadScene("waves");
