@@ -74,7 +74,8 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
+        // As in Unity: the object of the body that was hit, or of its collider when it has none.
+        public GameObject gameObject { get { Rigidbody body = collider.attachedRigidbody; return body != null ? body.gameObject : collider.gameObject; } }
     }
 
     public struct RaycastHit
