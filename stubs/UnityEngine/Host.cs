@@ -138,14 +138,14 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo Method(Type type, string name, int args = -1)
+        internal static MethodInfo Method(Type type, string name)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            string key = type.FullName + ":" + name;
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && (args < 0 ? x.GetParameters().Length <= 1 : x.GetParameters().Length == args));
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
             methods[key] = m;
             return m;
         }
@@ -184,10 +184,16 @@ namespace UnityEngine
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
             Call(c, "Awake");
-            if (!c.destroyed && c.owner.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, "OnEnable");
+            if (!c.destroyed && c.owner.activeInHierarchy && Enabled(c)) Call(c, "OnEnable");
         }
-        internal static void ActivationChanged(Transform root, List<GameObject> before)
+        /// <summary>An enabled Behaviour, or a component that has no enabled switch.</summary>
+        private static bool Enabled(Component c) { return !(c is Behaviour) || ((Behaviour)c).enabled; }
+
+        /// <summary>Runs a change to activity or parenting, then wakes, enables or disables the objects under root whose activity it changed.</summary>
+        internal static void ChangeActivation(Transform root, Action change)
         {
+            var before = root.AllInHierarchy().Where(g => g.activeInHierarchy).ToList();
+            change();
             foreach (GameObject g in root.AllInHierarchy().ToList())
             {
                 bool was = before.Contains(g), now = g.activeInHierarchy;
@@ -195,7 +201,7 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToList())
                 {
                     if (now && !c.awoken) { if (g.activeInHierarchy) Awaken(c); }
-                    else if (c.awoken && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, now ? "OnEnable" : "OnDisable");
+                    else if (c.awoken && Enabled(c)) Call(c, now ? "OnEnable" : "OnDisable");
                 }
             }
         }
@@ -210,7 +216,7 @@ namespace UnityEngine
                     bool active = g.activeInHierarchy;
                     foreach (Component c in g.components.ToList())
                     {
-                        if (active && c.awoken && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, "OnDisable");
+                        if (active && c.awoken && Enabled(c)) Call(c, "OnDisable");
                         if (c.awoken) Call(c, "OnDestroy");
                         c.destroyed = true;
                     }
@@ -221,7 +227,7 @@ namespace UnityEngine
             else if (obj is Transform t) DestroyNow(t.gameObject);
             else if (obj is Component c)
             {
-                if (c.awoken && c.owner.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)) Call(c, "OnDisable");
+                if (c.awoken && c.owner.activeInHierarchy && Enabled(c)) Call(c, "OnDisable");
                 if (c.awoken) Call(c, "OnDestroy");
                 c.destroyed = true;
                 c.owner.components.Remove(c);
@@ -255,14 +261,14 @@ namespace UnityEngine
             buildingAsset = false;
             var go = new GameObject(source.name) { tag = source.tag, layer = source.layer, isStatic = source.isStatic };
             buildingAsset = was;
-            go.SetActiveSilently(source.activeSelf);
+            go.selfActive = source.activeSelf;
             map[source] = go;
             map[source.transform] = go.transform;
             if (parent != null) { go.transform.parentTransform = parent; parent.children.Add(go.transform); }
             foreach (Component c in source.components.Skip(1))
             {
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
-                if (c is Behaviour b) ((Behaviour)copy).SetEnabledSilently(b.enabled);
+                if (c is Behaviour b) ((Behaviour)copy).isEnabled = b.enabled;
                 Attach(go, copy, false);
                 map[c] = copy;
             }
@@ -312,17 +318,5 @@ namespace UnityEngine
         public static void ReleaseMouse(int button) { Input.Release(KeyCode.Mouse0 + button); }
         public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
-    }
-
-    internal static class HostExtensions
-    {
-        internal static void SetActiveSilently(this GameObject go, bool value)
-        {
-            typeof(GameObject).GetField("selfActive", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(go, value);
-        }
-        internal static void SetEnabledSilently(this Behaviour b, bool value)
-        {
-            typeof(Behaviour).GetField("isEnabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(b, value);
-        }
     }
 }

@@ -152,8 +152,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        private bool isEnabled = true;
-        public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+        public bool enabled { get; set; } = true;
         public Material sharedMaterial;
         [NonSerialized] private Material ownMaterial;
         public Material material

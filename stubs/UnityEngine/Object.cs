@@ -75,7 +75,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal List<Component> components = new List<Component>();
         [NonSerialized] internal bool asset, keepOnLoad;
-        private bool selfActive = true;
+        internal bool selfActive = true;
         public string tag = "Untagged";
         public int layer;
         public bool isStatic;
@@ -107,9 +107,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == selfActive) return;
-            var before = transform.AllInHierarchy().Where(g => g.activeInHierarchy).ToList();
-            selfActive = value;
-            Host.ActivationChanged(transform, before);
+            Host.ChangeActivation(transform, () => selfActive = value);
         }
 
         public bool CompareTag(string t) { return tag == t; }
@@ -223,7 +221,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool isEnabled = true;
+        internal bool isEnabled = true;
         public bool enabled
         {
             get { return isEnabled; }
@@ -277,15 +275,16 @@ namespace UnityEngine
                 // As in Unity, the world position, rotation and scale stay.
                 Vector3 pos = position, scale = lossyScale;
                 Quaternion rot = rotation;
-                var before = gameObject.transform.AllInHierarchy().Where(g => g.activeInHierarchy).ToList();
-                if (parentTransform != null) parentTransform.children.Remove(this);
-                parentTransform = value;
-                if (value != null) value.children.Add(this);
-                rotation = rot;
-                position = pos;
-                Vector3 ps = value != null ? value.lossyScale : Vector3.one;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-                Host.ActivationChanged(this, before);
+                Host.ChangeActivation(this, () =>
+                {
+                    if (parentTransform != null) parentTransform.children.Remove(this);
+                    parentTransform = value;
+                    if (value != null) value.children.Add(this);
+                    rotation = rot;
+                    position = pos;
+                    Vector3 ps = value != null ? value.lossyScale : Vector3.one;
+                    localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                });
             }
         }
         private static float Div(float a, float b) { return b == 0 ? a : a / b; }

@@ -30,10 +30,9 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        private bool isEnabled = true;
         public bool isTrigger;
         public PhysicMaterial material;
-        public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+        public bool enabled { get; set; } = true;
         public Rigidbody attachedRigidbody
         {
             get { for (Transform t = transform; t != null; t = t.parent) { var r = t.gameObject.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
