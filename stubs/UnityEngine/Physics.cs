@@ -104,7 +104,10 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Colliders();
-            var solids = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            // Each collider's body, and the boxes of the static solids, stay the same through the step.
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
+            var solids = colliders.Where((c, i) => !c.isTrigger && bodies[i] == null).ToList();
+            var solidBoxes = solids.Select(c => c.bounds).ToArray();
             foreach (var body in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
                 if (body.destroyed || body.isKinematic) continue;
@@ -116,14 +119,14 @@ namespace UnityEngine
                 body.velocity = v;
                 body.transform.position += v * dt;
                 foreach (Collider own in body.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && c.enabled))
-                    foreach (Collider solid in solids) if (!ignoredLayers[own.gameObject.layer, solid.gameObject.layer]) PushOut(body, own, solid);
+                    for (int i = 0; i < solids.Count; i++) if (!ignoredLayers[own.gameObject.layer, solids[i].gameObject.layer]) PushOut(body, own, solidBoxes[i]);
             }
-            Contacts(colliders);
+            Contacts(colliders, bodies);
         }
 
-        private static void PushOut(Rigidbody body, Collider own, Collider solid)
+        private static void PushOut(Rigidbody body, Collider own, Bounds b)
         {
-            Bounds a = own.bounds, b = solid.bounds;
+            Bounds a = own.bounds;
             if (!a.Intersects(b)) return;
             float[] depth = new float[6];
             depth[0] = b.max.x - a.min.x; depth[1] = a.max.x - b.min.x;
@@ -144,13 +147,11 @@ namespace UnityEngine
             body.transform.position += push;
         }
 
-        private static void Contacts(List<Collider> colliders)
+        private static void Contacts(List<Collider> colliders, Rigidbody[] bodies)
         {
             var now = new Dictionary<long, bool>();
             int n = colliders.Count;
-            var bodies = new Rigidbody[n];
-            var boxes = new Bounds[n];
-            for (int i = 0; i < n; i++) { bodies[i] = colliders[i].attachedRigidbody; boxes[i] = colliders[i].bounds; }
+            var boxes = colliders.Select(c => c.bounds).ToArray();
             for (int i = 0; i < n; i++)
                 for (int j = i + 1; j < n; j++)
                 {
