@@ -85,8 +85,7 @@ public class JumpPlayers : MonoBehaviour {
 
 	void Die () {
 		if (dead || Control.GODMODE) return;
-		dead = true;
-		holding = false;
+		KillPlayer();
 		Control.Instance.RemovePlayer();
 	}
 
