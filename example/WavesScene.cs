@@ -191,6 +191,17 @@ public static class WavesScene
         });
     }
 
+    /// <summary>Two lanes of car parts, each with the component that picks which of them drives.</summary>
+    static void Choice<T>(Transform parent, params (string name, float length, float height)[] parts) where T : MonoBehaviour
+    {
+        foreach (float z in new[] { -2.5f, 2.5f })
+        {
+            GameObject lane = Lane(parent, z, 4.8f, 0);
+            foreach (var part in parts) Part(part.name, lane.transform, part.length, part.height, 4.8f);
+            lane.AddComponent<T>();
+        }
+    }
+
     /// <summary>A lane of figures (People or Props) that a jumping figure knocks away.</summary>
     static void Crowd<T>(Transform parent, float z) where T : MonoBehaviour
     {
@@ -263,26 +274,8 @@ public static class WavesScene
                     lane.AddComponent<RandomCarEngine>();
                 }
             }),
-            Obstacle("TRUCK", t =>
-            {
-                foreach (float z in new[] { -2.5f, 2.5f })
-                {
-                    GameObject lane = Lane(t, z, 4.8f, 0);
-                    Part("SHORT", lane.transform, 4, 1.2f, 4.8f);
-                    Part("LONG", lane.transform, 9, 1.2f, 4.8f);
-                    lane.AddComponent<PickLongShort>();
-                }
-            }),
-            Obstacle("HILO", t =>
-            {
-                foreach (float z in new[] { -2.5f, 2.5f })
-                {
-                    GameObject lane = Lane(t, z, 4.8f, 0);
-                    Part("lowcar", lane.transform, 4, 1f, 4.8f);
-                    Part("highcar", lane.transform, 4, 2f, 4.8f);
-                    lane.AddComponent<RandomHiLoCar>();
-                }
-            }),
+            Obstacle("TRUCK", t => Choice<PickLongShort>(t, ("SHORT", 4, 1.2f), ("LONG", 9, 1.2f))),
+            Obstacle("HILO", t => Choice<RandomHiLoCar>(t, ("lowcar", 4, 1f), ("highcar", 4, 2f))),
             Obstacle("PEOPLE", t => { Lane(t, -2.5f, 4.8f); Crowd<People>(t, 2.5f); }),
             Obstacle("CHOOSE", t =>
             {
