@@ -18,8 +18,8 @@ public class KeyButton : MonoBehaviour
 
 /// <summary>
 /// The skate game's menu scene and its results level (666). The menu's buttons send their
-/// messages (EndIntro, SetPlayers, FirstLevelLoad, ToggleMenuScene...) to GUICamera or to their
-/// menu scene; KeyButton clicks them from the keyboard.
+/// messages (EndIntro, SetPlayers, FirstLevelLoad, ToggleMenuScene, ResultMenuScene...) to
+/// GUICamera or to their menu scene; KeyButton clicks them from the keyboard.
 /// </summary>
 public static class SkateMenu
 {
@@ -60,6 +60,21 @@ public static class SkateMenu
         return cam;
     }
 
+    /// <summary>A menu scene with its camera (moving in with a CreditsCamera, if movesIn) and its GUI group, which it returns.</summary>
+    static GameObject MenuScreen(GameObject scene, string camName, string group, bool movesIn = true)
+    {
+        MenuSceneSimple simple = scene.AddComponent<MenuSceneSimple>();
+        simple.myCam = SceneCamera(camName, scene).GetComponent<Camera>();
+        simple.group = group;
+        if (movesIn)
+        {
+            CreditsCamera cam = simple.myCam.gameObject.AddComponent<CreditsCamera>();
+            cam.duration = 0.5f;
+            cam.positionAmount = new Vector3(0, 5, 0);
+        }
+        return Group(group, group + "Gui", scene);
+    }
+
     static void Button(GameObject element, KeyCode key, GameObject target, string message, string argument = null)
     {
         KeyButton button = element.AddComponent<KeyButton>();
@@ -85,7 +100,9 @@ public static class SkateMenu
         // The menu scenes are made before GUICamera, so their Start has found their cameras when
         // MenuSceneManager.Start broadcasts SetScene.
         var menuScene = new GameObject("MenuScene");
-        Obj("MenuSceneIntro", menuScene, Vector3.zero).AddComponent<CameraFadeOnStart>();
+        GameObject introScene = Obj("MenuSceneIntro", menuScene, Vector3.zero);
+        introScene.AddComponent<CameraFadeOnStart>();
+        GameObject introGui = MenuScreen(introScene, "IntroCam", "intro", false);
 
         GameObject selection = Obj("MenuScenePlayerSelection", menuScene, Vector3.zero);
         selection.AddComponent<MenuScenePlayerSelection>();
@@ -103,10 +120,8 @@ public static class SkateMenu
             dude.AddComponent<RandomAvatarViz>();
         }
 
-        CreditsCamera creditsCam = SceneCamera("CreditsCam", Obj("MenuSceneCredits", menuScene, Vector3.zero)).AddComponent<CreditsCamera>();
-        creditsCam.duration = 0.5f;
-        creditsCam.positionAmount = new Vector3(0, 5, 0);
-        SceneCamera("LevelSelectCam", Obj("MenuSceneLevelSelection", menuScene, Vector3.zero));
+        GameObject[] screens = { MenuScreen(Obj("MenuSceneCredits", menuScene, Vector3.zero), "CreditsCam", "credits"),
+            MenuScreen(Obj("MenuSceneLevelSelection", menuScene, Vector3.zero), "LevelSelectCam", "levelSelection") };
 
         // GUICamera and its elements stand far above the levels, clear of their colliders.
         var gui = new GameObject("GUICamera");
@@ -118,8 +133,8 @@ public static class SkateMenu
         menuScene.transform.localPosition = new Vector3(0, 0, 10);
         Element("gameHud", Group("game", "gameGui", gui), new Vector3(0, 4, 10));
         GameObject results = Group("gameResult", "resultButtons", gui);
-        Element("RESULTMENU", results, new Vector3(-2, -3, 10));
-        Element("RETRY", results, new Vector3(0, -3, 10));
+        Button(Element("RESULTMENU", results, new Vector3(-2, -3, 10)), KeyCode.Escape, gui, "ResultMenuScene");
+        Button(Element("RETRY", results, new Vector3(0, -3, 10)), KeyCode.R, gui, "FirstLevelLoad");
         GameObject next = Element("NEXTLEVEL", results, new Vector3(2, -3, 10));
         next.AddComponent<ShowHideButton>();
         next.AddComponent<DeactivateOnLastLevel>();
@@ -130,9 +145,13 @@ public static class SkateMenu
         GameObject menuButton = Element("MENUBUTTON", null, new Vector3(6, 504, 0));
         menuButton.AddComponent<ShowHideButton>();
 
-        var intro = Obj("introButton", menuScene.transform.Find("MenuSceneIntro").gameObject, Vector3.zero);
-        intro.AddComponent<SpriteRenderer>();
+        GameObject intro = Element("introButton", introGui, Vector3.zero);
         Button(intro, KeyCode.Return, gui, "EndIntro");
+        foreach (GameObject screen in screens)
+        {
+            Element(screen.name.Replace("Gui", "Text"), screen, Vector3.zero);
+            Button(Element("BACK", screen, new Vector3(0, -3, 0)), KeyCode.B, gui, "StartTransitionPlayerSelection");
+        }
         Obj("VERSION", intro, Vector3.zero).AddComponent<Version>();
         GameObject version = Obj("version", intro, new Vector3(0, -4, 0));
         version.AddComponent<TextMesh>();
@@ -154,10 +173,14 @@ public static class SkateMenu
         shadows.AddComponent<ShadowButton>();
     }
 
-    /// <summary>Level 666: the team elevators, the result panel and the unlocked dude.</summary>
+    /// <summary>Level 666: a level's rig on a floor between two walls, the team elevators, the result panel and the unlocked dude.</summary>
     static void Results()
     {
-        var level = new GameObject("Level");
+        Transform rig = SkateScene.Rig();
+        GameObject level = rig.gameObject;
+        SkateScene.Box("ground", rig, new Vector3(0, -0.5f, 0), new Vector3(40, 1, 6), SkateScene.GroundLayer, "Untagged", false);
+        for (int side = -1; side <= 1; side += 2)
+            SkateScene.Box(side < 0 ? "leftWall" : "rightWall", rig, new Vector3(20.5f * side, 10, 0), new Vector3(1, 20, 6), SkateScene.WallLayer, "Untagged", false);
         for (int team = 1; team <= 4; team++) Obj("elevatorTeam" + team, level, new Vector3(team * 4 - 10, 0, 0));
 
         GameObject panel = Obj("result", level, new Vector3(0, 3, 0));

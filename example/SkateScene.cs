@@ -3,15 +3,14 @@ using UnityEngine;
 
 /// <summary>
 /// The skate game's level 1 (build index 1, the level that Progress.LoadMyLevel(1) loads): under
-/// Level, Main with the PlayerHandler, Progress.STARTPLAYERS riders at spawn1 to spawn4 (two
-/// teams when there are two or four), the camera rig, the cleaner, the countdown texts and a
-/// course from left to right.
+/// Level, the rig that every level holds (Main with the PlayerHandler and its rider prefab, the
+/// spawns, the camera rig, the cleaner, the countdown texts) and a course from left to right.
 /// </summary>
 public static class SkateScene
 {
     public const int GroundLayer = 9, CeilingLayer = 15, SensorLayer = 12, WallLayer = 13;
     public static readonly KeyCode[] ActionKeys = { KeyCode.Q, KeyCode.P, KeyCode.Z, KeyCode.N };
-    internal static GameObject speedUpNotice, barrel;
+    internal static GameObject speedUpNotice, barrel, rider;
 
     public static void Register()
     {
@@ -43,10 +42,12 @@ public static class SkateScene
             go.AddComponent<AutoDestroyParticleSystem>();
             return go;
         });
-        Host.RegisterScene("level1", Build, 1);
+        rider = Host.Prefab(Rider);
+        Host.RegisterScene("level1", () => BuildCourse(Rig()), 1);
     }
 
-    private static void Build()
+    /// <summary>What Runner and PlayerHandler find in a level, under its root Level, which it returns.</summary>
+    internal static Transform Rig()
     {
         for (int i = 0; i < ActionKeys.Length; i++) Host.MapAxis("p" + (i + 1) + "_action", ActionKeys[i]);
         Transform level = new GameObject("Level").transform;
@@ -74,7 +75,7 @@ public static class SkateScene
 
         var main = Make("Main", level, Vector3.zero);
         main.AddComponent<AudioSource>().loop = true;
-        main.AddComponent<PlayerHandler>();
+        main.AddComponent<PlayerHandler>().playerPrefab = rider;
 
         if (Object.FindObjectOfType(typeof(TouchController)) == null)
         {
@@ -101,16 +102,14 @@ public static class SkateScene
         helpText.NonTouchText = "HOLD " + string.Join(", ", System.Array.ConvertAll(ActionKeys, k => k.ToString())) + " TO RIDE, LET GO TO JUMP";
         helpText.touchText = "HOLD YOUR ZONE TO RIDE, LET GO TO JUMP";
         help.AddComponent<ShowHideRenderer>();
-        for (int p = 1; p <= Progress.STARTPLAYERS; p++)
+        for (int p = 1; p <= 4; p++)
         {
             var timer = Make("Timer" + p, countdown.transform, new Vector3(-12 + 6 * p, 8, 0));
             timer.AddComponent<TextMesh>();
             timer.AddComponent<Timer>();
         }
 
-        BuildCourse(level);
-        for (int p = 1; p <= Progress.STARTPLAYERS; p++)
-            Rider(level, p, Progress.STARTPLAYERS < 2 ? 1 : (p - 1) / (Progress.STARTPLAYERS / 2) + 1);
+        return level;
     }
 
     /// <summary>Ground top at y 0 from x -20 to 60 and 72 to 130, a pit between; features left to right.</summary>
@@ -128,7 +127,7 @@ public static class SkateScene
         Box("spikes", level, new Vector3(12, 0.3f, 0), new Vector3(1, 0.6f, 6), 0, "kill");
         Box("stuntOnly", level, new Vector3(18.5f, 2.5f, 0), new Vector3(1, 5, 6), 0, "stuntOnly");
         Box("ramp", level, new Vector3(25, 0.25f, 0), new Vector3(6, 0.5f, 6), GroundLayer, "ramp", false);
-        Box("stunt", level, new Vector3(31.5f, 2.5f, 0), new Vector3(1, 5, 6), 0, "stunt");
+        Box("stunt", level, new Vector3(31.5f, 2.5f, 0), new Vector3(1, 5, 6), 0, "stunt").AddComponent<CoinAnimation>();
         Box("rail", level, new Vector3(40, 1.9f, 0), new Vector3(8, 0.2f, 1), GroundLayer, "rail");
         Box("trampolin", level, new Vector3(48.5f, 0.15f, 0), new Vector3(1, 0.3f, 6)).AddComponent<Trampolin>();
         Box("wall", level, new Vector3(54.5f, 0.75f, 0), new Vector3(1, 1.5f, 6), WallLayer, "Untagged", false);
@@ -152,10 +151,10 @@ public static class SkateScene
         Box("endWall", level, new Vector3(128.5f, 10, 0), new Vector3(1, 20, 6), WallLayer, "Untagged", false);
     }
 
-    /// <summary>A rider as its prefab holds it: the body with its wall sensors, key help and number, and the sprite character.</summary>
-    private static void Rider(Transform level, int player, int team)
+    /// <summary>The rider prefab: the body with its wall sensors, key help and number, and the sprite character.</summary>
+    private static GameObject Rider()
     {
-        var rider = Make("player" + player, level, new Vector3(1.5f - 1.5f * player, 1.5f, 0));
+        var rider = Make("player", null, Vector3.zero);
         rider.tag = "Player";
         rider.layer = GroundLayer;
         var box = rider.AddComponent<BoxCollider>();
@@ -163,8 +162,6 @@ public static class SkateScene
         rider.AddComponent<Rigidbody>().isKinematic = true;
         rider.AddComponent<MyPhysics>();
         var runner = rider.AddComponent<Runner>();
-        runner.player = player;
-        runner.team = team;
         runner.Xdirection = 1;
         runner.ease = Ease.OutCubic;
         for (int side = -1; side <= 1; side += 2)
@@ -188,6 +185,7 @@ public static class SkateScene
         var grind = Make("grind", board.transform, board.transform.position);
         grind.AddComponent<AudioSource>().loop = true;
         grind.AddComponent<ParticleSystem>().loop = true;
+        return rider;
     }
 
     /// <summary>The parts thrown when a rider dies: kinematic until then, heavy enough to land nearby.</summary>
@@ -201,7 +199,7 @@ public static class SkateScene
         return part;
     }
 
-    private static GameObject Make(string name, Transform parent, Vector3 position)
+    internal static GameObject Make(string name, Transform parent, Vector3 position)
     {
         var go = new GameObject(name);
         go.transform.parent = parent;
@@ -209,7 +207,7 @@ public static class SkateScene
         return go;
     }
 
-    private static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, int layer = 0, string tag = "Untagged", bool trigger = true)
+    internal static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, int layer = 0, string tag = "Untagged", bool trigger = true)
     {
         var go = Make(name, parent, position);
         go.layer = layer;

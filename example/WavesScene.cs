@@ -226,12 +226,7 @@ public static class WavesScene
         engines = new[] { AudioClip.Create("engine1", 44100, 1, 44100, false), AudioClip.Create("engine2", 44100, 1, 44100, false) };
         avatars = new List<GameObject>();
         for (int i = 0; i < 100; i++) avatars.Add(Host.Prefab(() => Make("avatar" + avatars.Count)));
-        highlight = Host.Prefab(() =>
-        {
-            GameObject go = Make("NEWHIGHLIGHT");
-            go.AddComponent<CoinAnimation>();
-            return go;
-        });
+        highlight = Host.Prefab(() => Make("NEWHIGHLIGHT"));
         slowHighlight = Host.Prefab(() => Make("SLOWHIGHLIGHT"));
         blood = Host.Prefab(() =>
         {

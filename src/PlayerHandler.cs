@@ -12,6 +12,8 @@ public class PlayerHandler : MonoBehaviour
     public bool gameOver;
     public bool deatchMatch;
     public GameObject cleaner;
+    public GameObject playerPrefab;
+    public float resultsDelay = 3f;
 
     private List<Runner> players = new List<Runner>();
     private List<Timer> timers = new List<Timer>();
@@ -22,6 +24,7 @@ public class PlayerHandler : MonoBehaviour
     private bool teamWon;
     private bool countDownStarted;
     private float countDown = -1;
+    private float resultsWait = -1;
 
     private static PlayerHandler _instance;
 
@@ -42,6 +45,22 @@ public class PlayerHandler : MonoBehaviour
         cleaner = GameObject.Find("cleaner");
     }
 
+    /// <summary>
+    /// Makes the riders of this level, numbered 1 to STARTPLAYERS: one team for one rider,
+    /// otherwise the riders split into halves.
+    /// </summary>
+    void Start()
+    {
+        for (int p = 1; p <= Progress.STARTPLAYERS; p++)
+        {
+            GameObject rider = Instantiate(playerPrefab) as GameObject;
+            rider.name = "player" + p;
+            Runner runner = rider.GetComponent<Runner>();
+            runner.player = p;
+            runner.team = Progress.STARTPLAYERS < 2 ? 1 : (p - 1) / (Progress.STARTPLAYERS / 2) + 1;
+        }
+    }
+
     void Update()
     {
         if (!countDownStarted)
@@ -57,6 +76,13 @@ public class PlayerHandler : MonoBehaviour
                 foreach (Runner runner in players)
                     runner.SendMessage("EndCountDown");
             }
+        }
+        // After a win the results level follows.
+        if (resultsWait > 0)
+        {
+            resultsWait -= Time.deltaTime;
+            if (resultsWait <= 0)
+                Progress.LoadMyLevel(666);
         }
     }
 
@@ -194,6 +220,7 @@ public class PlayerHandler : MonoBehaviour
         teamWon = true;
         gameOver = true;
         WINNER = team;
+        resultsWait = resultsDelay;
         foreach (Runner runner in players)
             runner.SendMessage("WinTeam", team);
         foreach (Runner runner in players)

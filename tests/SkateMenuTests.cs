@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,7 @@ public class SkateMenuTests
     static GameObject InGame()
     {
         Menu();
+        Press("EndIntro");
         Press("FirstLevelLoad");
         return Progress.MAIN;
     }
@@ -57,20 +59,28 @@ public class SkateMenuTests
     }
 
     [Fact]
-    public void FirstLevelLoadShowsTheLevelWithTheSelectedPlayers()
+    public void PlayStartsTheLevelWithTheSelectedPlayersInTheirTeams()
     {
         Menu();
-        Progress.SELECTEDPLAYERS = 2;
-        Press("FirstLevelLoad");
-        Assert.Equal(2, Progress.STARTPLAYERS);
-        Assert.Equal(1, Progress.LEVEL);
-        Assert.True(Progress.MAIN == GameObject.Find("Level"));
-        Assert.Equal(2, Object.FindObjectsOfType<Runner>().Length);
-        Assert.False(Progress.MENU.activeSelf);
-        Assert.Equal(MenuSceneManager.MODES.GAME, MenuSceneManager.mode);
-        Assert.True(Shown("gameHud"));
-        Assert.True(Shown("MENUBUTTON"));
+        Play.Key(KeyCode.Return);
+        Play.Seconds(0.4f);
+        foreach (int players in new[] { 1, 2, 4 })
+        {
+            Play.Key(KeyCode.Alpha0 + players);
+            Play.Key(KeyCode.G);
+            Play.Seconds(0.4f);
+            Assert.Equal(players, Progress.STARTPLAYERS);
+            Assert.True(Progress.MAIN == GameObject.Find("Level"));
+            Assert.Equal(players == 1 ? new[] { 1 } : players == 2 ? new[] { 1, 2 } : new[] { 1, 1, 2, 2 },
+                Object.FindObjectsOfType<Runner>().OrderBy(r => r.player).Select(r => r.team));
+            Assert.False(Progress.MENU.activeSelf);
+            Assert.Equal(MenuSceneManager.MODES.GAME, MenuSceneManager.mode);
+            Assert.True(Shown("gameHud") && Shown("MENUBUTTON"));
+            Play.Key(KeyCode.Escape);
+            Play.Seconds(0.4f);
+        }
         Assert.True(Play.Logged("LEVELLOADED"));
+        Assert.False(Play.Logged("Error: "));
     }
 
     [Fact]
@@ -98,33 +108,47 @@ public class SkateMenuTests
     }
 
     [Fact]
-    public void CreditsAndLevelSelectionLeaveThePlayerSelection()
+    public void CreditsAndLevelSelectionShowOnlyTheirScreenAndBackReturnsToThePlayerSelection()
     {
         Menu();
-        Press("EndIntro");
-        Press("ToCredits");
-        Assert.False(Cam("PlayerSelectCam").enabled);
-        Transform credits = GameObject.Find("CreditsCam").transform;
-        float rest = credits.position.y;
-        credits.SendMessage("InitCreditsCamera");
-        Assert.Equal(rest + 5, credits.position.y, 2);
-        Play.Seconds(0.6f);
-        Assert.Equal(rest, credits.position.y, 2);
-
-        Press("EndIntro");
-        Assert.True(Cam("PlayerSelectCam").enabled);
-        Press("ToLevelSelection");
-        Assert.False(Cam("PlayerSelectCam").enabled);
+        Assert.True(Shown("introButton") && Cam("IntroCam").enabled);
+        Play.Key(KeyCode.Return);
+        Play.Seconds(0.4f);
+        Assert.False(Shown("introButton") || Cam("IntroCam").enabled);
+        foreach (var screen in new[] { (KeyCode.C, "CreditsCam", "GUICamera/MenuScene/MenuSceneCredits/creditsGui/"),
+            (KeyCode.L, "LevelSelectCam", "GUICamera/MenuScene/MenuSceneLevelSelection/levelSelectionGui/") })
+        {
+            Transform cam = GameObject.Find(screen.Item2).transform;
+            float rest = cam.position.y;
+            Play.Key(screen.Item1);
+            Play.Seconds(0.35f);
+            Assert.True(Cam(screen.Item2).enabled && Shown(screen.Item3 + "BACK"));
+            Assert.False(Cam("PlayerSelectCam").enabled || Shown("PLAY") || Shown("players4"));
+            Assert.True(cam.position.y > rest + 2);
+            Play.Seconds(0.5f);
+            Assert.Equal(rest, cam.position.y, 2);
+            Play.Key(KeyCode.B);
+            Play.Seconds(0.4f);
+            Assert.True(Cam("PlayerSelectCam").enabled && Shown("PLAY"));
+            Assert.False(Cam(screen.Item2).enabled || Shown(screen.Item3 + "BACK"));
+        }
+        Assert.False(Play.Logged("Error: "));
     }
 
     [Fact]
-    public void ResultsRiseThenShowTheUnlockAndHideTheNextLevelOnTheLast()
+    public void AWinLeadsToTheResultsWhereRidersRespawnAboveTheirElevatorAndTheMenuKeyReturns()
     {
-        InGame();
-        PlayerHandler.WINNER = 2;
-        PlayerHandler.WINNINGTIME = 12;
-        Progress.LoadMyLevel(666);
+        Menu();
+        Press("EndIntro");
+        Play.Key(KeyCode.Alpha2);
+        Press("FirstLevelLoad");
+        Runner winner = GameObject.Find("player2").GetComponent<Runner>();
+        winner.transform.position = new Vector3(115, 0.7f, 0);
         Play.Seconds(0.1f);
+        Assert.Equal(2, PlayerHandler.WINNER);
+        float time = PlayerHandler.WINNINGTIME;
+        Play.Seconds(PlayerHandler.Instance.resultsDelay);
+        Assert.Equal(666, Progress.LEVEL);
         GameObject panel = GameObject.Find("result");
         Assert.True(Progress.MAIN == GameObject.Find("Level"));
         Assert.True(panel.transform.position.y < 3);
@@ -132,18 +156,32 @@ public class SkateMenuTests
         Assert.False(Shown("MENUBUTTON"));
         Assert.True(panel.transform.Find("winner/2").gameObject.activeSelf);
         Assert.False(panel.transform.Find("winner/1").gameObject.activeSelf);
-        Assert.Equal("TIME: 12", Play.Text("winningTime"));
+        Assert.Equal("TIME: " + time, Play.Text("winningTime"));
         Play.Seconds(1f);
         Assert.Equal(3f, panel.transform.position.y, 2);
 
-        Play.Seconds(3f);
+        Runner rider = GameObject.Find("player2").GetComponent<Runner>();
+        rider.KillPlayer();
+        Play.Seconds(0.7f);
+        Assert.False(rider.isDead);
+        Vector3 elevator = GameObject.Find("elevatorTeam2").transform.position;
+        Assert.Equal(elevator.x, rider.transform.position.x, 2);
+        Assert.True(rider.transform.position.y > elevator.y + 5);
+
+        Play.Seconds(2.35f);
         Assert.True(panel == null);
-        Assert.True(Shown("RETRY"));
+        Assert.True(Shown("RETRY") && Shown("RESULTMENU"));
         Assert.False(Shown("NEXTLEVEL"));
         Transform unlock = GameObject.Find("RESULTUNLOCK").transform;
         Assert.True(unlock.localScale.x > 1);
         Play.Seconds(0.3f);
         Assert.Equal(1f, unlock.localScale.x, 2);
+
+        Play.Key(KeyCode.Escape);
+        Play.Seconds(0.4f);
+        Assert.True(Progress.MENU.activeSelf && Cam("PlayerSelectCam").enabled && Shown("PLAY"));
+        Assert.False(Progress.MAIN.activeSelf);
+        Assert.False(Play.Logged("Error: "));
     }
 
     [Fact]

@@ -52,7 +52,7 @@ public class SkateTests
     }
 
     [Fact]
-    public void RailKillsWithoutAcceleratingGrindsWithItAndStuntsFlipAndBoost()
+    public void RailKillsWithoutAcceleratingGrindsWithItAndStuntsFlipBoostAndBounce()
     {
         Runner first = Level(2), second = Rider(2);
         Put(second, 29, 0.7f);
@@ -61,6 +61,8 @@ public class SkateTests
         Assert.NotEqual(Vector3.zero, first.spriteCharacter.transform.Find("avatar").localEulerAngles);
         Assert.Equal(14, first.maxRunSpeed);
         Assert.NotNull(GameObject.Find("speedUp(Clone)"));
+        Transform stunt = GameObject.Find("stunt").transform;
+        Assert.True(stunt.localScale.x > 1);
 
         Put(first, 40, 3);
         Steps(10);
@@ -74,6 +76,7 @@ public class SkateTests
         Assert.True(Grounded(second, 2));
         Assert.True(second.spriteCharacter.transform.Find("avatar/skateboard/grind").gameObject.activeSelf);
         Assert.Equal(14, second.maxRunSpeed);
+        Assert.Equal(1f, stunt.localScale.x);
     }
 
     [Fact]

@@ -195,7 +195,7 @@ public class WavesExtrasTests
     }
 
     [Fact]
-    public void ObstaclesPickCarsEnginesAndAvatarsAndTheHighlightBounces()
+    public void ObstaclesPickCarsEnginesAndAvatars()
     {
         Load();
         GameObject choose = Spawn(4), hilo = Spawn(2), car = Spawn(0), people = Spawn(3);
@@ -214,11 +214,6 @@ public class WavesExtrasTests
         foreach (Transform figure in CreatePlayers.PLAYERROOT.transform)
             Assert.True(figure.Find("MODEL").localScale.x > 1.29f && figure.Find("MODEL/AVATAR").GetChild(0).name.StartsWith("avatar"));
 
-        var coin = (GameObject)Object.Instantiate(Spawner.newHighlight);
-        coin.BroadcastMessage("DoTween");
-        Assert.Equal(2f, coin.transform.localScale.x, 3);
-        Play.Seconds(0.3f);
-        Assert.Equal(1f, coin.transform.localScale.x, 3);
     }
 
     [Fact]
