@@ -46,8 +46,8 @@ public class PlayerHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes the riders of this level, numbered 1 to STARTPLAYERS: one team for one rider,
-    /// otherwise the riders split into halves.
+    /// Makes the riders of this level, numbered 1 to STARTPLAYERS: one team for one rider, two
+    /// teams of two riders for four, and a team each for two or three.
     /// </summary>
     void Start()
     {
