@@ -58,7 +58,7 @@ public class Carry : MonoBehaviour
     {
         if (collider.gameObject.CompareTag("Player") && collider.transform.parent == this.transform)
         {
-            collider.transform.parent = null;
+            collider.transform.parent = this.transform.parent;
         }
     }
 }

@@ -149,6 +149,7 @@ public class SkateMenuTests
         float time = PlayerHandler.WINNINGTIME;
         Play.Seconds(PlayerHandler.Instance.resultsDelay);
         Assert.Equal(666, Progress.LEVEL);
+        Assert.Equal(2, Object.FindObjectsOfType<Runner>().Length);
         GameObject panel = GameObject.Find("result");
         Assert.True(Progress.MAIN == GameObject.Find("Level"));
         Assert.True(panel.transform.position.y < 3);

@@ -105,6 +105,7 @@ public class SkateTests
 
         Put(rider, 76.5f, 3);
         Steps(50);
+        Assert.Same(GameObject.Find("Level").transform, rider.transform.parent);
         Assert.Equal(1, rider.gravityDir);
         Assert.True(Grounded(rider, 8 - 1.4f));
         Put(rider, 92.5f, 6);
