@@ -213,7 +213,6 @@ public class WavesExtrasTests
         Play.Key(KeyCode.Space);
         foreach (Transform figure in CreatePlayers.PLAYERROOT.transform)
             Assert.True(figure.Find("MODEL").localScale.x > 1.29f && figure.Find("MODEL/AVATAR").GetChild(0).name.StartsWith("avatar"));
-
     }
 
     [Fact]
