@@ -98,7 +98,7 @@ public static class WavesScene
             spot.AddComponent<TouchReposChild>();
         }
         root("STARTBUTTON");
-        root("TOUCHHINT").AddComponent<RemoveIfTouch>();
+        root("KEYHINT").AddComponent<RemoveIfTouch>();
 
         root("CARS");
         GameObject spawnerGo = root("SPAWNER");

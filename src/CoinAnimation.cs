@@ -27,7 +27,7 @@ public class CoinAnimation : MonoBehaviour
 			// so repeated calls return to the original size.
 			transform.localScale=startScale*scaleFactor;
 			
-			transform.DOScale(startScale,duration);
+			tween = transform.DOScale(startScale,duration);
 		}
 	}
 }

@@ -36,10 +36,11 @@ public class CreditsCamera : MonoBehaviour {
 		Debug.Log("InitLevelSelectionCamera");
 		
 		// The reset makes repeated calls start from one offset instead of stacking offsets.
+		if(tween != null) tween.Kill();
 		trans.position = startPosition;	
 		trans.Translate(positionAmount, Space.World);	
 		
-		trans.DOMove(startPosition, duration).SetDelay(delay);
+		tween = trans.DOMove(startPosition, duration).SetDelay(delay);
 				
 	}
 }

@@ -21,11 +21,9 @@ public class NewDudeResultBounce : MonoBehaviour
     /// </summary>
     void DoUnlockTween()
     {
-        // tween is never assigned, so this Kill does nothing. Each call starts a new DOScale
-        // tween.
         if (tween != null) tween.Kill();
         transform.localScale = startScale * scaleFactor;
-        transform.DOScale(startScale, duration).SetEase(easeing);
+        tween = transform.DOScale(startScale, duration).SetEase(easeing);
         SoundManager.Instance.BeatPlay(unlockSound, 0f);
     }
 }

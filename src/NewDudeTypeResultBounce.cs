@@ -22,7 +22,7 @@ public class NewDudeTypeResultBounce : MonoBehaviour
     {
         if (tween != null) tween.Kill();
         transform.localPosition = startPos + startOffset;
-        transform.DOLocalMoveX(startPos.x, duration).SetEase(easeing);
+        tween = transform.DOLocalMoveX(startPos.x, duration).SetEase(easeing);
     }
     
 }

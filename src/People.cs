@@ -118,9 +118,8 @@ public class People : MonoBehaviour
 	
 	void SoundPlay(string[] mytypes,bool usePitch)
 	{
-		// Starting at 1 means element 0 is never picked. With four names, indices 1 to 3 are
-		// chosen.
-		mySound=mytypes[UnityEngine.Random.RandomRange(1,mytypes.Length)];
+		// The int range excludes its upper bound, so with four names indices 0 to 3 are chosen.
+		mySound=mytypes[UnityEngine.Random.RandomRange(0,mytypes.Length)];
 		// With usePitch false, myPitch is set to 1 permanently for all later calls.
 		if(!usePitch) myPitch=1;
         SoundManager.Instance.BeatPlay(mySound, 0, myPitch);

@@ -29,8 +29,6 @@ public class PlayerSelectCamera : MonoBehaviour
     public void InitPlayerSelectionCamera()
     {
         trans.localEulerAngles = startRotation + rotationAmount;
-        // The true argument is DOTween's snapping option, which rounds the tweened values to
-        // integers.
-        trans.DOLocalRotate(startRotation, duration, true).SetDelay(delay);
+        trans.DOLocalRotate(startRotation, duration).SetDelay(delay);
     }
 }

@@ -592,7 +592,7 @@ public class Runner : MonoBehaviour
         grind.SetActive(true);
         onRail = true;
         correctionNeeded = true;
-        SpeedUp(new Vector3(-2, 1, 0), stuntBoost);
+        SpeedUp(new Vector3(-2, 1, 0), railBoost);
         // The avatar turns sideways ±70° while grinding, and CorrectHeading turns it back later.
         targetRot = 70 * MathHelp.RandomDirection();
         avatarTween.Kill();
@@ -1058,9 +1058,9 @@ public class Runner : MonoBehaviour
             hitB = new Vector3();
             hitC = new Vector3();
 
-            groundDistanceA = 0;
-            groundDistanceB = 0;
-            groundDistanceC = 0;
+            groundDistanceA = Mathf.Infinity;
+            groundDistanceB = Mathf.Infinity;
+            groundDistanceC = Mathf.Infinity;
 
             c1 = null;
             c2 = null;
@@ -1171,9 +1171,8 @@ public class Runner : MonoBehaviour
                 groundNormal = groundNormal / groundNormalCount;
             }
             // Strict comparisons: if two rays tie for nearest, none of these branches runs and
-            // highestHitpoint stays at the last ray that hit. A ray that missed keeps distance 0
-            // and so wins every comparison, which means the nearest is only chosen when all three
-            // rays hit.
+            // highestHitpoint stays at the last ray that hit. A ray that missed keeps an infinite
+            // distance, so it never wins.
             if (groundDistanceA < groundDistanceB && groundDistanceA < groundDistanceC)
             {
                 highestHitpoint = hitA;
@@ -1265,7 +1264,7 @@ public class Runner : MonoBehaviour
 
                     }
                     trans.position = xyz;
-                    if (groundStay == 0)
+                    if (onGround == 0)
                     {
                         if (noSound == false)
                         {
@@ -1437,9 +1436,7 @@ public class Runner : MonoBehaviour
                 if (myRB.velocity.x > 0)
                 {
                     // The sign check clamps velocity at zero so braking never reverses direction.
-                    // Xdirection is multiplied in, so with Xdirection -1 this branch adds speed
-                    // instead of removing it.
-                    myRB.velocity.x -= deccel * decFactor[useFactor] * (Time.deltaTime * 60) * Xdirection;
+                    myRB.velocity.x -= deccel * decFactor[useFactor] * (Time.deltaTime * 60);
                     if (myRB.velocity.x < 0)
                     {
                         myRB.velocity.x = 0;
@@ -1447,7 +1444,7 @@ public class Runner : MonoBehaviour
                 }
                 else
                 {
-                    myRB.velocity.x += deccel * decFactor[useFactor] * (Time.deltaTime * 60) * Xdirection;
+                    myRB.velocity.x += deccel * decFactor[useFactor] * (Time.deltaTime * 60);
                     if (myRB.velocity.x > 0)
                     {
                         myRB.velocity.x = 0;

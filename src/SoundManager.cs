@@ -312,8 +312,9 @@ public class SoundManager : MonoBehaviour{
 				}
 				return;
 			}
-			tEmpty = i;
+			if (!tSource.isPlaying) tEmpty = i;
 		}
+		if (tEmpty == -1) return;
 		
 		AudioSource tNewS = sources[tEmpty];
 		tNewS.clip = _moveClip;

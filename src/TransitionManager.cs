@@ -81,7 +81,8 @@ public class TransitionManager : MonoBehaviour {
 		if (menuVisible ) {
 			GameObject.Find("GUICamera").BroadcastMessage("ToMenuBefore");
 			Progress.MENU.SetActive(true);
-			Progress.MAIN.SetActive(false);
+			if(Progress.MAIN != null)
+				Progress.MAIN.SetActive(false);
 			GameObject.Find("GUICamera").BroadcastMessage("ToMenuAfter");
 			state = GameState.menu;
 			

@@ -122,8 +122,8 @@ public class UnlockManager : MonoBehaviour {
 				Debug.Log ("++++++++++++++++++++++++++  Control.GODMODE  "+Control.GODMODE);
 			}
 		}
-		// Clears every PlayerPrefs key on any platform, not only the keys used here.
-		if(Input.GetKeyDown(KeyCode.Backspace)) {
+		// With cheats on, clears every PlayerPrefs key, not only the keys used here.
+		if(Control.CHEATER && Input.GetKeyDown(KeyCode.Backspace)) {
 			PlayerPrefs.DeleteAll ();
 			Debug.Log("#########################");
 			Debug.Log("##### PREF  DELETED #####");

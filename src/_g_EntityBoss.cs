@@ -69,16 +69,15 @@ public class _g_EntityBoss : MonoBehaviour, iEntity {
 		
 		payload = gameObject.transform.FindChild ("ship").gameObject;
 		
-		// Integer division, e.g. turnStep 7 gives 51. A turnStep of 0 throws DivideByZeroException
-		// here.
-		stepRotate = 360/turnStep;
+		// Integer division, e.g. turnStep 7 gives 51. A turnStep of 0 leaves stepRotate at 0.
+		if (turnStep != 0) stepRotate = 360/turnStep;
 
 		// Needs an object named !MAIN with a StepSequencer.
 		sequencer = GameObject.Find("!MAIN").GetComponent<StepSequencer>();
 		sequencer.RegisterStepUpdate(this);
 		
 		// A helper placed one unit ahead along the velocity every frame. It is parented to !MAIN,
-		// not to this object.
+		// not to this object, so OnDestroy removes it.
 		myLookAt = new GameObject();
 		myLookAt.transform.parent = GameObject.Find("!MAIN").transform;
 		
@@ -164,6 +163,7 @@ public class _g_EntityBoss : MonoBehaviour, iEntity {
 	
 	void OnDestroy () {
 		if (sequencer != null) sequencer.RemoveFromStepUpdate(this);
+		if (myLookAt != null) Destroy(myLookAt);
 	}
 	
 	public void OnTriggerEnter (Collider col){

@@ -209,21 +209,21 @@ public class HelpersTests
             child.transform.parent = row.transform;
             if (n != "B") child.AddComponent<InitProbe>();
         }
-        Control.TOUCHDEVICE = false;
-        Add<RemoveIfTouch>("TouchOnly");
+        Control.TOUCHDEVICE = true;
+        Add<RemoveIfTouch>("KeysOnly");
         Play.Seconds(1.9f);
         Assert.NotNull(GameObject.Find("Puff"));
-        Assert.Null(GameObject.Find("TouchOnly"));
+        Assert.Null(GameObject.Find("KeysOnly"));
         Assert.False(Play.Logged("OnEnable PanelTrue"));
         Assert.True(Play.Logged("OnEnable PanelFalse"));
         Assert.Equal(new[] { "InitCall Car", "InitCall C", "InitCall A" }, Play.Log.Where(l => l.StartsWith("InitCall")));
         Assert.DoesNotContain(Play.Log, l => l.StartsWith("Error"));
         Play.Seconds(0.2f);
         Assert.Null(GameObject.Find("Puff"));
-        Control.TOUCHDEVICE = true;
-        Add<RemoveIfTouch>("TouchOnly");
+        Control.TOUCHDEVICE = false;
+        Add<RemoveIfTouch>("KeysOnly");
         Host.Step(Dt);
-        Assert.NotNull(GameObject.Find("TouchOnly"));
+        Assert.NotNull(GameObject.Find("KeysOnly"));
     }
 
     [Fact]

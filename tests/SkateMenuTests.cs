@@ -10,6 +10,7 @@ public class SkateMenuTests
     {
         Progress.SELECTEDPLAYERS = Progress.STARTPLAYERS = Progress.SELECTEDLEVEL = 1;
         Progress.LEVEL = 0;
+        Progress.MAIN = null;
         Progress.MAXLEVEL = Progress.UNLOCKED = 1;
         Progress.shadowsEnabled = true;
         Play.Fresh("menu");
@@ -86,6 +87,12 @@ public class SkateMenuTests
     [Fact]
     public void ToggleMenuSceneGoesToTheMenuAndBackAndTheSelectionReloads()
     {
+        Menu();
+        Press("EndIntro");
+        Press("ToggleMenuScene");
+        Press("ToggleMenuScene");
+        Assert.True(Progress.MENU.activeSelf);
+
         GameObject level = InGame();
         Press("ToggleMenuScene");
         Assert.True(Progress.MENU.activeSelf);

@@ -49,6 +49,19 @@ public class SkateTests
         Assert.True(Grounded(rider));
         Assert.Equal(0, rider.myRB.velocity.x);
         Assert.InRange(rider.transform.position.x, 6, 11);
+
+        rider.Xdirection = -1;
+        Host.PressKey(KeyCode.Q);
+        Steps(50);
+        Assert.Equal(-rider.maxRunSpeed, rider.myRB.velocity.x, 2);
+        Host.ReleaseKey(KeyCode.Q);
+        Steps(62);
+        Assert.True(Grounded(rider));
+        Assert.Equal(0, rider.myRB.velocity.x);
+
+        Put(rider, 59.7f, 3);
+        Steps(50);
+        Assert.True(Grounded(rider));
     }
 
     [Fact]

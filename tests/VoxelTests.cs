@@ -36,14 +36,18 @@ public class VoxelTests
         VoxelModel other = NewModel(new Vector3(5f, 0f, 0f), Quaternion.Euler(0f, 90f, 0f));
         other.SetVoxel(new IntVector3(1, 0, 0), Color.red);
         model.Merge(other);
+        VoxelModel big = NewModel(Vector3.zero, Quaternion.identity);
+        big.VoxelSize = 2f;
+        big.SetVoxel(new IntVector3(1, 0, 0), Color.red);
+        model.Merge(big);
         model.xSymmetry = true;
         model.Merge(VoxelScene.Selection(Color.green, new IntVector3(1, 1, 1)));
-        Assert.Equal("-2,1,1 1,1,1 5,0,-1", Cells(model.Data));
+        Assert.Equal("-2,1,1 1,1,1 3,1,2 5,0,-1", Cells(model.Data));
 
         model.Remove(VoxelScene.Selection(Color.white, new IntVector3(-2, 1, 1)));
         model.xSymmetry = false;
         model.ColorVoxels(VoxelScene.Selection(Color.white, new IntVector3(5, 0, -1)), Color.blue);
-        Assert.Equal("5,0,-1", Cells(model.Data));
+        Assert.Equal("3,1,2 5,0,-1", Cells(model.Data));
         Assert.Equal((Color32)Color.blue, model.Data.GetVoxel(new IntVector3(5, 0, -1)).color);
 
         model.SetPivot(Vector3.right);

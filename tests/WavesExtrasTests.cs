@@ -145,6 +145,9 @@ public class WavesExtrasTests
     public void G0dTogglesCheatsAndEachCheatKeyActs()
     {
         Load();
+        PlayerPrefs.SetInt("PROBE", 1);
+        Play.Key(KeyCode.Backspace);
+        Assert.True(PlayerPrefs.HasKey("PROBE"));
         Host.TypeText("g0d");
         Host.Step(0.05f);
         Assert.True(Play.Text("Waves") == "CHEATS ARE ON" && Find("CHEATKEYS") != null);
@@ -220,7 +223,8 @@ public class WavesExtrasTests
     {
         Load(platform: RuntimePlatform.Android);
         Assert.Equal(4, Figures);
-        Assert.All(new[] { "STARTBUTTON", "TOUCHSPOTS", "TOUCHHINT" }, n => Assert.NotNull(Find(n)));
+        Assert.All(new[] { "STARTBUTTON", "TOUCHSPOTS" }, n => Assert.NotNull(Find(n)));
+        Assert.Null(Find("KEYHINT"));
         for (int i = 1; i <= 4; i++)
             Assert.Equal(Find("GUICamera").camera.ScreenToWorldPoint(new Vector3(Screen.width * (i * 0.25f - 0.125f), 0, 0)).x, Find("SPOT" + i).transform.position.x, 2);
         Send("MAIN", "ButtonStartGame");

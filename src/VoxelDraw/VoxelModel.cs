@@ -173,16 +173,18 @@ public class VoxelModel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The symmetry meshes are static, so they are shared by every model. Each enable or disable
-	/// replaces or destroys them for all models.
+	/// The symmetry meshes are static, so they are shared by every model. An enable creates them
+	/// when they are missing, and each disable destroys them for all models.
 	/// </summary>
 	public void OnEnable() {
-		symMeshX = new Mesh();
-		symMeshX.hideFlags = HideFlags.DontSave;
-		symMeshY = new Mesh();
-		symMeshY.hideFlags = HideFlags.DontSave;
-		symMeshZ = new Mesh();
-		symMeshZ.hideFlags = HideFlags.DontSave;
+		if (symMeshX == null) {
+			symMeshX = new Mesh();
+			symMeshX.hideFlags = HideFlags.DontSave;
+			symMeshY = new Mesh();
+			symMeshY.hideFlags = HideFlags.DontSave;
+			symMeshZ = new Mesh();
+			symMeshZ.hideFlags = HideFlags.DontSave;
+		}
 		data.SyncData();
 	}
 		
@@ -285,14 +287,14 @@ public class VoxelModel : MonoBehaviour {
 		// scale and position are all taken into account.
 		Matrix4x4 trans = transform.worldToLocalMatrix * model.transform.localToWorldMatrix;
 		foreach (KeyValuePair<IntVector3, VoxelElement> element in model.Data) {
-			Vector3 pos = element.Key.ToVector3();
+			Vector3 pos = element.Key.ToVector3() * model.voxelSize;
 			// Each voxel is sampled at its centre before it is transformed, so flooring does not
 			// drop it into the neighbouring cell on boundary rounding. The half-size offset uses
-			// this model's voxelSize, not the source model's.
-			pos += new Vector3(voxelSize / 2f, voxelSize / 2f, voxelSize / 2f);
+			// the source model's voxelSize.
+			pos += new Vector3(model.voxelSize / 2f, model.voxelSize / 2f, model.voxelSize / 2f);
 			pos += model.Offset;
 			pos = trans.MultiplyPoint3x4(pos);
-			IntVector3 p = new IntVector3(Mathf.FloorToInt(pos.x), Mathf.FloorToInt(pos.y), Mathf.FloorToInt(pos.z));
+			IntVector3 p = GetVoxelPos(pos);
 			Data.SetVoxel(p, element.Value.voxel.color);
 		}
 	}

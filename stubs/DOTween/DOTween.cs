@@ -94,12 +94,11 @@ namespace DG.Tweening
         readonly Action<Vector3> setter;
         internal Vector3 start, end;
         readonly int axis;
-        readonly bool snap;
         readonly float duration;
         float elapsed;
         internal bool started;
 
-        internal Tweener(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3 end, int axis, float duration, bool snap)
+        internal Tweener(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3 end, int axis, float duration)
         {
             this.target = target;
             getter = get;
@@ -107,7 +106,6 @@ namespace DG.Tweening
             this.end = end;
             this.axis = axis;
             this.duration = duration;
-            this.snap = snap;
         }
 
         internal override float Step(float dt)
@@ -131,8 +129,7 @@ namespace DG.Tweening
 
         float Lerp(float a, float b, float e)
         {
-            float v = a + (b - a) * e;
-            return snap ? (float)Math.Round(v) : v;
+            return a + (b - a) * e;
         }
     }
 
@@ -224,33 +221,33 @@ namespace DG.Tweening
     {
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, -1, duration, false);
+            return new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, -1, duration);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, () => target.position, v => target.position = v, endValue, -1, duration, false);
+            return new Tweener(target, () => target.position, v => target.position = v, endValue, -1, duration);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, () => target.position, v => target.position = v, new Vector3(0, endValue, 0), 1, duration, false);
+            return new Tweener(target, () => target.position, v => target.position = v, new Vector3(0, endValue, 0), 1, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, () => target.localPosition, v => target.localPosition = v, new Vector3(endValue, 0, 0), 0, duration, false);
+            return new Tweener(target, () => target.localPosition, v => target.localPosition = v, new Vector3(endValue, 0, 0), 0, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, () => target.localPosition, v => target.localPosition = v, new Vector3(0, endValue, 0), 1, duration, false);
+            return new Tweener(target, () => target.localPosition, v => target.localPosition = v, new Vector3(0, endValue, 0), 1, duration);
         }
 
         // Component-wise over localEulerAngles, so 359.9999 makes a nearly full turn.
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, -1, duration, snapping);
+            return new Tweener(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, -1, duration);
         }
     }
 }
