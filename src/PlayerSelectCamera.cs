@@ -28,7 +28,8 @@ public class PlayerSelectCamera : MonoBehaviour
     /// </summary>
     public void InitPlayerSelectionCamera()
     {
+        if (tween != null) tween.Kill();
         trans.localEulerAngles = startRotation + rotationAmount;
-        trans.DOLocalRotate(startRotation, duration).SetDelay(delay);
+        tween = trans.DOLocalRotate(startRotation, duration).SetDelay(delay);
     }
 }
